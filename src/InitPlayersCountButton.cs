@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// It passes its serialized direction to the controller, which changes the seat count by one.
+/// </summary>
+public class InitPlayersCountButton : MonoBehaviour
+{
+    public ButtonDirection direction;
+
+    private tk2dUIItem component;
+
+    private void OnEnable()
+    {
+        component = GetComponent<tk2dUIItem>();
+        if (component != null) component.OnClick += OnClick;
+    }
+
+    private void OnDisable()
+    {
+        if (component != null) component.OnClick -= OnClick;
+    }
+
+    private void OnClick()
+    {
+        Singleton<CreateRoomController>.Instance.InitPlayerCount(direction);
+    }
+
+}

@@ -1,0 +1,154 @@
+using System;
+using UnityEngine;
+using Newtonsoft.Json;
+
+/// <summary>
+/// Event data carrying one page of club members and the frame position they belong in.
+/// </summary>
+public class SetMemberFrame : EventArgs
+{
+    public ClubPeople.People[] pagePeople;
+    public FramePosition position;
+
+    public SetMemberFrame(ClubPeople.People[] people, FramePosition new_position)
+    {
+        pagePeople = people;
+        position = new_position;
+    }
+}
+
+/// <summary>
+/// Pages through club members four per request; left/right arrows and swipes move frames and fetch
+/// the matching page.
+/// </summary>
+public class ProClubViewMembers : Singleton<ProClubViewMembers>
+{
+    public static float step = 1470;
+    public tk2dUIItem leftArrow;
+    public tk2dUIItem rightArrow;
+    private int page = 0;
+    private int pageCount;
+    int moveEndCounter = 0;
+    bool isMoving = false;
+    public static event EventHandler<FrameMove> OnMove;
+    public static event EventHandler<SetMemberFrame> OnSetFramePeople;
+
+
+    public ClubPeople users;
+
+    private static FramePosition curPosition;
+    private void GetUsersDone()
+    {
+        // Position is the one stored when the request was made, so a late response fills the frame
+        // of the latest request.
+        SetMemberFrame e = new SetMemberFrame(users.people, curPosition);
+        SetFrameMembers(e);
+    }
+
+    private void OnEnable()
+    {
+        ClubMembersPage.OnMoveEnd += MoveEnd;
+
+        leftArrow.OnClick += LeftClick;
+        rightArrow.OnClick += RightClick;
+    }
+
+    private void OnDisable()
+    {
+        ClubMembersPage.OnMoveEnd -= MoveEnd;
+
+        leftArrow.OnClick -= LeftClick;
+        rightArrow.OnClick -= RightClick;
+    }
+
+    private void Start()
+    {
+        SetClubUsers("1", FramePosition.Center);
+
+        SwipeController swipeController = GetComponent<SwipeController>();
+        swipeController.OnSwipeLeft = LeftClick;
+        swipeController.OnSwipeRight = RightClick;
+
+    }
+
+    /// <summary>
+    /// A move counts as finished only after three OnMoveEnd signals; arrows stay locked until then.
+    /// </summary>
+    private void MoveEnd(object sender, EventArgs e)
+    {
+        moveEndCounter++;
+        if (moveEndCounter == 3)
+        {
+            isMoving = false;
+            moveEndCounter = 0;
+        }
+
+    }
+
+    private void SetClubUsers(string page, FramePosition position)
+    {
+        GetClubUsers(page);
+        curPosition = position;
+    }
+
+    private void GetClubUsers(string page, string order = "xp")
+    {
+        // Page numbers sent to the server are 1-based; "4" is the page size requested.
+        Provider.Instance.ConnectionManager.GetClubUsers(SetClubUsers, page, order, Singleton<DirectoryHolder>.Instance.userData.club.id, "4");
+    }
+
+    private void SetClubUsers(string responce)
+    {
+        users = JsonConvert.DeserializeObject<ClubPeople>(responce);
+        if (users != null)
+        {
+            if (users.success)
+            {
+                // Highest 0-based page index, e.g. total 10, perPage 4 gives ceil(2.5) - 1 = 2.
+                pageCount = Convert.ToInt32(Math.Ceiling((double)users.total / users.perPage)) - 1;
+                GetUsersDone();
+            }
+            else
+            {
+                Debug.LogError("[CreateClub] [SetImagesPaths] Error load image path: " + responce);
+            }
+        }
+    }
+
+    private void SetFrameMembers(SetMemberFrame e)
+    {
+        if (OnSetFramePeople != null)
+            OnSetFramePeople(this, e);
+    }
+
+    private void LeftClick()
+    {
+        if (page > 0 && !isMoving)
+        {
+            page--;
+            isMoving = true;
+            // page is 0-based here, hence page + 1 for the request.
+            SetClubUsers((page + 1).ToString(), FramePosition.Left);
+            FrameMove e = new FrameMove(true);
+            Move(e);
+        }
+    }
+
+    private void RightClick()
+    {
+        if (page < pageCount && !isMoving)
+        {
+            page++;
+            isMoving = true;
+            SetClubUsers((page + 1).ToString(), FramePosition.Right);
+            FrameMove e = new FrameMove(false);
+            Move(e);
+        }
+    }
+
+    private void Move(FrameMove e)
+    {
+        if (OnMove != null)
+            OnMove(this, e);
+    }
+}
