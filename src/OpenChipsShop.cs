@@ -1,5 +1,4 @@
 using UnityEngine;
-using UII18nUGUI;
 
 public class OpenChipsShop: MonoBehaviour, ICustomButton
 {

@@ -1,6 +1,5 @@
 namespace RalriRen
 {
-    using SampleClassLibrary;
     using UnityEngine;
     using UnityEngine.UI;
 
