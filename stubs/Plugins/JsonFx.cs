@@ -1,0 +1,15 @@
+// Stand-in for JsonFx.Json: reading and writing hand on to Newtonsoft.Json.
+using Newtonsoft.Json;
+
+namespace JsonFx.Json
+{
+    public class JsonReader
+    {
+        public static T Deserialize<T>(string value) => JsonConvert.DeserializeObject<T>(value);
+        public static object Deserialize(string value) => JsonConvert.DeserializeObject(value);
+    }
+    public class JsonWriter
+    {
+        public static string Serialize(object value) => JsonConvert.SerializeObject(value);
+    }
+}

@@ -1,0 +1,129 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing), the billing service: there is no store here.
+// API (what InAppManager uses):
+//   var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+//   builder.AddProduct("id", ProductType.Consumable);
+//   UnityPurchasing.Initialize(listener, builder);   // calls listener.OnInitialized(controller, extensions) at once
+//   controller.products.WithID("id")                 // null for an id that was not added
+//       .metadata.localizedPriceString               // "" unless a test sets StoreTestHooks.Prices["id"]
+//   controller.InitiatePurchase("id")                // at once: listener.OnPurchaseFailed(product, PaymentDeclined)
+// Every purchase ends unpaid, unless a test's own code sets StoreTestHooks.NextPurchasePaid (the program never
+// does); then that one purchase goes to listener.ProcessPurchase. An unknown id fails with ProductUnavailable.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum PurchaseProcessingResult { Complete, Pending }
+
+    /// <summary>Test hooks only: nothing in the program sets these.</summary>
+    public static class StoreTestHooks
+    {
+        static StoreTestHooks() { EngineHost.OnReset += () => { NextPurchasePaid = false; Prices.Clear(); }; }
+        public static bool NextPurchasePaid;
+        public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
+    }
+
+    public class ProductMetadata
+    {
+        readonly string id;
+        internal ProductMetadata(string id) { this.id = id; }
+        public string localizedPriceString => StoreTestHooks.Prices.TryGetValue(id, out var p) ? p : "";
+        public string localizedTitle => id;
+        public string isoCurrencyCode => "";
+    }
+    public class ProductDefinition
+    {
+        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public string id { get; }
+        public string storeSpecificId => id;
+        public ProductType type { get; }
+    }
+    public class Product
+    {
+        internal Product(ProductDefinition d) { definition = d; metadata = new ProductMetadata(d.id); }
+        public ProductDefinition definition { get; }
+        public ProductMetadata metadata { get; }
+        public bool availableToPurchase => true;
+        public string transactionID { get; internal set; }
+        public string receipt { get; internal set; }
+        public bool hasReceipt => receipt != null;
+    }
+    public class ProductCollection
+    {
+        internal ProductCollection(IEnumerable<Product> p) { all = p.ToArray(); }
+        public Product[] all { get; }
+        public Product WithID(string id) => all.FirstOrDefault(p => p.definition.id == id);
+    }
+    public class PurchaseEventArgs
+    {
+        internal PurchaseEventArgs(Product p) { purchasedProduct = p; }
+        public Product purchasedProduct { get; }
+    }
+
+    public interface IExtensionProvider { }
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(string productId);
+        void InitiatePurchase(Product product);
+        void ConfirmPendingPurchase(Product product);
+    }
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
+    }
+
+    public interface IPurchasingModule { }
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        public static StandardPurchasingModule Instance() => new StandardPurchasingModule();
+    }
+    public class ConfigurationBuilder
+    {
+        internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            if (products.All(p => p.id != id)) products.Add(new ProductDefinition(id, type));
+            return this;
+        }
+    }
+
+    public static class UnityPurchasing
+    {
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            if (builder.products.Count == 0) { listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable); return; }
+            listener.OnInitialized(new Store(listener, builder.products), new Extensions());
+        }
+        sealed class Extensions : IExtensionProvider { }
+        sealed class Store : IStoreController
+        {
+            readonly IStoreListener listener;
+            public Store(IStoreListener l, IEnumerable<ProductDefinition> defs) { listener = l; products = new ProductCollection(defs.Select(d => new Product(d))); }
+            public ProductCollection products { get; }
+            public void InitiatePurchase(string productId)
+            {
+                var p = products.WithID(productId);
+                if (p == null) { listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable)), PurchaseFailureReason.ProductUnavailable); return; }
+                InitiatePurchase(p);
+            }
+            public void InitiatePurchase(Product product)
+            {
+                if (!StoreTestHooks.NextPurchasePaid) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
+                StoreTestHooks.NextPurchasePaid = false;
+                product.transactionID = Guid.NewGuid().ToString("N");
+                product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
+                listener.ProcessPurchase(new PurchaseEventArgs(product));
+            }
+            public void ConfirmPendingPurchase(Product product) { }
+        }
+    }
+}
