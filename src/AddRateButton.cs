@@ -1,4 +1,5 @@
 using UnityEngine;
+using RalriRen;
 
 public class AddRateButton : MonoBehaviour {
 

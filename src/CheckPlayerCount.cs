@@ -28,6 +28,7 @@ public class CheckPlayerCount : MonoBehaviour
 	/// </summary>
 	private void OnClick ()
 	{
+		SingletonCustom<RoomsViewManager>.Instance.playerInRoom = playerInRoom;
 		SingletonCustom<RoomsViewManager>.Instance.SetFilter ();
 		if (transform.parent != null && transform.parent.gameObject.GetComponent<CloseCurrentMenu> () != null) {
 			transform.parent.gameObject.GetComponent<CloseCurrentMenu> ().OnClick ();

@@ -13,7 +13,7 @@ public class SitOutCheckBox : MonoBehaviour
     /// </summary>
     private void EventManager_OnMessage(object sender, MessageData data)
     {
-        if (data.userId == Singleton<PlayerHolder>.Instance.userInfo.id && data.message == MessageType.hello && gameObject.activeInHierarchy)
+        if (data.userId == Singleton<PlayerHolder>.Instance.userInfo.id && data.message == IncommingMessage.hello && gameObject.activeInHierarchy)
         {
             foreach (Transform child in transform)
             {

@@ -8,7 +8,7 @@ namespace RalriRen
     /// maximum capped by balance and chips already on the table, and the sit-in button sends it as
     /// a sit-down or a rebuy.
     /// </summary>
-    public class SitDownController : MonoBehaviour
+    public class SitDownController : Singleton<SitDownController>
     {
         //Settings.
         private decimal rate;
@@ -116,6 +116,11 @@ namespace RalriRen
                     textBallanse.text = Provider.Instance.Helper.ConvertMoney(curBallance, 0, false);
                 }
 			}
+        }
+
+        public void InitRate(int step)
+        {
+            scrollbar.Value = Mathf.Clamp01((percent + step) / 100f);
         }
 
         /// <summary>

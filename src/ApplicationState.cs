@@ -1,0 +1,7 @@
+/// <summary>The scene the application is in.</summary>
+public enum ApplicationState
+{
+    StartGame,
+    Lobby,
+    Room
+}

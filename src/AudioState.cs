@@ -1,0 +1,5 @@
+public enum AudioState
+{
+    PlayAll,
+    MuteAll
+}

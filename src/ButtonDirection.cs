@@ -1,0 +1,5 @@
+public enum ButtonDirection
+{
+    Left,
+    Right
+}

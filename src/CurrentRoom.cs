@@ -1,0 +1,6 @@
+/// <summary>The kind of room the player is in.</summary>
+public enum CurrentRoom
+{
+    Cash,
+    SitnGo
+}

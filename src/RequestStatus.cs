@@ -1,0 +1,6 @@
+/// <summary>Outcome of a server request.</summary>
+public enum RequestStatus
+{
+    Success,
+    Fail
+}
