@@ -71,6 +71,19 @@ public class Helper
         return text.Length > maxLength ? text.Substring(0, maxLength) + "..." : text;
     }
 
+    /// <summary>The amount that a text of ConvertMoney shows, its K, M, B or T read back.</summary>
+    public decimal ParseMoney(string text)
+    {
+        decimal value;
+        int power = Array.IndexOf(suffixes, text.Substring(Math.Max(0, text.Length - 1))) + 1;
+        TryParse(power > 0 ? text.Substring(0, text.Length - 1) : text, out value);
+        for (int i = 0; i < power; i++)
+        {
+            value *= 1000;
+        }
+        return value;
+    }
+
     private static bool TryParse(string amount, out decimal value)
     {
         return decimal.TryParse(amount, NumberStyles.Number, CultureInfo.CurrentCulture, out value);

@@ -224,9 +224,8 @@ public class LeaderboardFrame : MonoBehaviour {
 
     private void UserBallaceUpdate(string useId, decimal amount) {
         if (user_id == useId) {
-            // Adds the amount to the number parsed from the displayed text; a short-cut formatted
-            // value such as one with a suffix makes decimal.Parse throw.
-            balance.text = Provider.Instance.Helper.ConvertMoney((decimal.Parse(balance.text) + amount).ToString(), MoneyDisplayMode.MODE_SHORT_CUT, 1);
+            // Adds the amount to the number read back from the displayed text.
+            balance.text = Provider.Instance.Helper.ConvertMoney((Provider.Instance.Helper.ParseMoney(balance.text) + amount).ToString(), MoneyDisplayMode.MODE_SHORT_CUT, 1);
         }
     }
     #region ChangeState

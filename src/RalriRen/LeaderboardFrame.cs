@@ -48,9 +48,10 @@ namespace RalriRen
 
         private void OnEnable()
         {
-            // Each enable sets the invite action again. The assignment replaces any previous
+            // Each enable sets the invite and send-chips actions again. The assignment replaces any previous
             // handler instead of adding to it.
             this.SetupButton(this.IniviteClick, Button.Invite);
+            this.SetupButton(this.SendChipsClick, Button.SendChips);
         }
 
         private void SendChipsClick()

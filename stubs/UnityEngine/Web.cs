@@ -38,7 +38,8 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        // One connection per request, so a server restarted between tests never meets a stale pooled one.
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30), DefaultRequestHeaders = { ConnectionClose = true } };
         readonly Task task;
         volatile bool done;
         byte[] body = new byte[0];

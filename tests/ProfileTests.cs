@@ -1,0 +1,230 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Jobs 10 (profile), 11 (rename), 12 (achievements), 13 (received gifts), 14 (combinations).</summary>
+public class ProfileTests : GameTest
+{
+    static Sprite Icon(string name)
+    {
+        Sprite s = Sprite.Create(new Texture2D(2, 2, TextureFormat.RGB24, false), new Rect(0, 0, 2, 2), Vector2.zero);
+        s.name = name;
+        return s;
+    }
+
+    // ProfileRoot: ProfileController, its tab pages and toggles, Profile_Page and RalriRen.Profile
+    internal static void ProfileWindow(GameObject root)
+    {
+        ProfileController c = root.AddComponent<ProfileController>();
+        c.UIObject = root.AddComponent<Canvas>();
+        Transform page = Go("profile", root.transform, false).transform;
+        foreach (string tab in new[] { "Profile", "Gift", "Combinations", "Achievement", "Buddies" })
+            Set(c, tab + "Toggle", Add<Toggle>(tab + "Toggle", root.transform));
+        foreach (string field in new[] { "_gifts", "_achements", "_combinations", "_buddy" })
+            Set(c, field, Go(field, root.transform, false));
+        Profile_Page p = page.gameObject.AddComponent<Profile_Page>();
+        Set(c, "_profile", p);
+        foreach (string n in new[] { "money", "level", "expa", "achievements", "statText1", "winsAmount", "memberSitngo", "winnerSitngo", "gaine", "chips" })
+            Set(p, n, Add<Text>(n, page));
+        Set(p, "openGiftShopButton", Add<OpenChipsShop>("giftShop", page));
+        Set(p, "loginWithFacebookButton", Add<LoginWithFacebook>("facebook", page));
+        Set(p, "userName", Add<InputField>("userName", page));
+        Set(p, "flag", Add<Image>("flag", page));
+        p.flags.Add(Icon("de"));
+        GameObject vip = Go("vip", page);
+        vip.AddComponent<Image>();
+        Set(p, "vip", vip);
+        Set(p, "vipIcons", new[] { Icon("vip1"), Icon("vip2") });
+        p.buyVipUsersButton = Go("buyVipUsers", page).transform;
+        p.openBuyChips = Go("buyChips", page);
+        RalriRen.Profile tk = Go("tkProfile", page).AddComponent<RalriRen.Profile>();
+        foreach (string n in new[] { "playerName", "playerSince", "maxGain", "maxChips", "level", "buddies", "country", "chips", "exp" })
+            Set(tk, n, Add<tk2dTextMesh>(n, tk.transform));
+        foreach (string n in new[] { "achievementButton", "giftsButton", "combinationsButton" })
+            Set(tk, n, Add<tk2dUIItem>(n, tk.transform));
+        Set(tk, "photo", Go("photo", tk.transform).transform);
+    }
+
+    static Profile_Page Page => Profile_Page.Instance;
+
+    static string Text(string field) => Get<Text>(Page, field).text;
+
+    static void OpenOwnProfile()
+    {
+        Go("openProfile").AddComponent<OpenProfile>().Click();
+        Assert.True(Until(() => IsOpen(WindowType.ProfileRoot) && Page != null && Text("expa") != "", 5));
+    }
+
+    [Fact]
+    public void OwnProfileIsFilledSwitchesTabsAndFollowsTheBalance()
+    {
+        Window(WindowType.ProfileRoot, ProfileWindow);
+        StartGame();
+        OpenOwnProfile();
+        Assert.Equal("PLAYER", Get<InputField>(Page, "userName").text);
+        Assert.Equal("3  " + Singleton<ConfigurationData>.Instance.pokerConfiguration.levels.levels[2].name, Text("level"));
+        Assert.Equal("450/600 XP", Text("expa"));
+        Assert.Equal("3/13", Text("achievements"));
+        Assert.Equal("120 Games", Text("statText1"));
+        Assert.Equal("de", Get<Image>(Page, "flag").sprite.name);
+        Assert.False(Get<GameObject>(Page, "vip").activeSelf);
+        Assert.True(Page.openBuyChips.activeSelf);
+        Assert.False(Get<OpenChipsShop>(Page, "openGiftShopButton").gameObject.activeSelf);
+        RalriRen.Profile tk = Object.FindObjectOfType<RalriRen.Profile>();
+        Assert.Equal("Player", Get<tk2dTextMesh>(tk, "playerName").text);
+        Assert.Equal("450/600", Get<tk2dTextMesh>(tk, "exp").text);
+        // tabs
+        ProfileButton tab = Go("tab").AddComponent<ProfileButton>();
+        tab.profilePage = ProfilePage.Achievement;
+        tab.Click();
+        Assert.True(Get<GameObject>(SingletonCustom<ProfileController>.Instance, "_achements").activeSelf);
+        Assert.False(Page.gameObject.activeSelf);
+        Assert.True(SingletonCustom<ProfileController>.Instance.AchievementToggle.isOn);
+        tab.profilePage = ProfilePage.Profile;
+        tab.Click();
+        // a balance event for the shown player
+        decimal balance = Player.userProfile.info.balance;
+        Server.PostEvent(1, "{\"type\":\"user_balance\",\"userId\":\"1\",\"amount\":1000}");
+        Assert.True(Until(() => Player.userProfile.info.balance == balance + 1000, 5));
+        EngineHost.RunFrame();
+        Assert.Equal(Provider.Instance.Helper.ConvertMoney((balance + 1000).ToString(), MoneyDisplayMode.MODE_SHORT_CUT), Text("money"));
+    }
+
+    [Fact]
+    public void AnotherPlayersProfileFromALeaderboardRowFollowsVipAndBuddyEvents()
+    {
+        Window(WindowType.ProfileRoot, ProfileWindow);
+        Window(WindowType.Leaderboard, r => LeaderboardTests.Board(r, 3));
+        StartGame();
+        Provider.Instance.ApplicationManager.SendLeaderBoard(true);
+        Assert.True(Until(() => LeaderboardTests.Names<LeaderboardPage>() == "Ann,Bob,Player", 5));
+        Object.FindObjectsOfType<LeaderboardOpenPopup>().First(o => o.frame.user_id == "2").Click();
+        Assert.True(Until(() => IsOpen(WindowType.ProfileRoot) && Page != null && Text("expa") != "", 5));
+        Assert.Equal("Ann", Get<InputField>(Page, "userName").text);
+        Assert.False(Get<InputField>(Page, "userName").interactable);
+        Assert.True(Get<OpenChipsShop>(Page, "openGiftShopButton").gameObject.activeSelf);
+        Assert.False(Page.openBuyChips.activeSelf);
+        Assert.Equal("vip1", Get<GameObject>(Page, "vip").GetComponent<Image>().sprite.name);
+        Assert.False(Page.buyVipUsersButton.gameObject.activeSelf);
+        Assert.True(Player.userProfile.buddy);
+        Server.PostEvent(1, "{\"type\":\"vip\",\"id\":\"2\",\"vip\":\"2\"}");
+        Server.PostEvent(1, "{\"type\":\"buddy_delete\",\"sender\":{\"id\":\"2\",\"name\":\"Ann\"}}");
+        Assert.True(Until(() => Player.userProfile.info.vip == 2 && !Player.userProfile.buddy, 5));
+    }
+
+    [Fact]
+    public void RenameRefusesEmptyAndSpacedNamesAndRenamesEverywhere()
+    {
+        Window(WindowType.ProfileRoot, ProfileWindow);
+        Scenes[1] = () => Add<StartScreenUserData>("user", null).userName = Add<Text>("name", null);
+        StartGame();
+        OpenOwnProfile();
+        InputField field = Get<InputField>(Page, "userName");
+        foreach (var bad in new[] { new[] { "", "Incorrect name!" }, new[] { "Ann Lee", "Incorrect name! Remove space!" } })
+        {
+            field.text = "typed";
+            Page.UpdateName(bad[0]);
+            Assert.Equal(bad[1], WindowText(WindowType.ViewMessage));
+            Assert.Equal("PLAYER", field.text);
+            Singleton<PopupViewManager>.Instance.ClosePopup();
+            EngineHost.RunFrame();
+        }
+        Page.UpdateName("Maxi");
+        Assert.True(Until(() => Server.User(1).name == "Maxi", 5));
+        Assert.Equal("MAXI", field.text);
+        Assert.Equal("MAXI", StartScreenUserData.Instance.userName.text);
+        Assert.Equal("Maxi", Player.userInfo.userName);
+    }
+
+    [Fact]
+    public void AchievementsTenPerPageOwnedTintedDescriptionForTwoSeconds()
+    {
+        StartGame();
+        Provider.Instance.ConnectionManager.GetProfile();
+        Assert.True(Until(() => Player.userProfile != null, 5));
+        GameObject root = Go("achievements", null, false);
+        AchievmentPage page = root.AddComponent<AchievmentPage>();
+        page.activColor = Color.green;
+        page.defaultColor = Color.black;
+        List<AchievementFrame> frames = Enumerable.Range(0, 10).Select(i =>
+        {
+            AchievementFrame f = Add<AchievementFrame>("frame" + i, root.transform);
+            f.frameButton = f.gameObject.AddComponent<UnityEngine.UI.Button>();
+            f.descriptionObject = Go("description", f.transform);
+            f.my_name = Add<Text>("name", f.transform);
+            f.photo = Add<Image>("photo", f.transform);
+            return f;
+        }).ToList();
+        Set(page, "frames", frames);
+        root.SetActive(true);
+        EngineHost.RunFrames(15);
+        Assert.Equal(10, frames.Count(f => f.gameObject.activeSelf));
+        Assert.Equal(new[] { 0, 1, 4 }, Enumerable.Range(0, 10).Where(i => frames[i].photo.color == Color.green));
+        page.RightClick();
+        EngineHost.RunFrames(15);
+        Assert.Equal(3, frames.Count(f => f.gameObject.activeSelf));
+        page.RightClick();
+        EngineHost.RunFrames(15);
+        Assert.Equal(3, frames.Count(f => f.gameObject.activeSelf));
+        page.LeftClick();
+        EngineHost.RunFrames(15);
+        Assert.Equal(10, frames.Count(f => f.gameObject.activeSelf));
+        frames[0].ShowDescription();
+        Assert.True(frames[0].descriptionObject.activeSelf && !frames[0].frameButton.interactable);
+        EngineHost.RunFrames(55);
+        Assert.True(frames[0].descriptionObject.activeSelf);
+        EngineHost.RunFrames(10);
+        Assert.False(frames[0].descriptionObject.activeSelf);
+    }
+
+    [Fact]
+    public void ReceivedGiftsShowSenderDateNameAndImage()
+    {
+        StartGame();
+        Provider.Instance.ConnectionManager.GetProfile();
+        Assert.True(Until(() => Player.userProfile != null, 5));
+        GameObject root = Go("gifts", null, false);
+        GiftPage page = root.AddComponent<GiftPage>();
+        Sprite blank = Icon("default");
+        List<GiftFrame> frames = Enumerable.Range(0, 10).Select(i =>
+        {
+            GiftFrame f = Add<GiftFrame>("gift" + i, root.transform);
+            f.from = Add<Text>("from", f.transform);
+            f.date = Add<Text>("date", f.transform);
+            f.my_name = Add<Text>("name", f.transform);
+            f.photo = Add<Image>("photo", f.transform);
+            f.defaultSprite = blank;
+            return f;
+        }).ToList();
+        Set(page, "gifts", frames.Select(f => f.gameObject).ToList());
+        root.SetActive(true);
+        Assert.True(Until(() => frames[1].photo.transform.localPosition.z == -2, 5));
+        Assert.NotEqual(blank, frames[0].photo.sprite);
+        Assert.Equal(new[] { "Ann on 2021-03-05 Beer", "Bob on 2021-03-07 Rose" },
+            frames.Where(f => f.gameObject.activeSelf).Select(f => f.from.text + " " + f.date.text + " " + f.my_name.text));
+        page.RightClick();
+        Assert.Equal("Ann", frames[0].from.text);
+    }
+
+    [Fact]
+    public void CombinationsShowWonCountsAndXp()
+    {
+        StartGame();
+        Provider.Instance.ConnectionManager.GetProfile();
+        Assert.True(Until(() => Player.userProfile != null, 5));
+        GameObject root = Go("combinations", null, false);
+        CombinationPage page = root.AddComponent<CombinationPage>();
+        page.combinationList = new[] { "PAIR", "FLUSH", "ROYAL_FLUSH" }.Select(code =>
+        {
+            Text count = Add<Text>(code, root.transform);
+            count.gameObject.AddComponent<CombinationInit>().init = code;
+            return new CombinationPageData { countView = count, bonus = Add<Text>("xp", root.transform) };
+        }).ToList();
+        root.SetActive(true);
+        var xp = Singleton<ConfigurationData>.Instance.pokerConfiguration.xp.dataList;
+        Assert.Equal(new[] { "Won: 40", "Won: 3", "Won: 0" }, page.combinationList.Select(d => d.countView.text));
+        Assert.Equal("(+" + xp.First(d => d.code == "FLUSH").xp + "XP.)", page.combinationList[1].bonus.text);
+    }
+}
