@@ -167,6 +167,7 @@ public class ShopTests : GameTest
         Assert.True(Until(() => Player.userInfo.balance == mine - 1000, 5));
         Assert.Equal(hers + 1000, Server.User(2).balance);
         Assert.Equal(mine - 1000, Server.User(1).balance);
+        Assert.Equal("121K", ann.balance.text);
         // the receiver's daily limit is used up, then the sender lacks the chips
         Server.User(2).receivedToday = 3000;
         SendChipsClick(ann);
