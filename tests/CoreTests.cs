@@ -108,7 +108,6 @@ public class CoreTests : GameTest
     {
         Window(WindowType.Loader, root => { });
         Window(WindowType.RequestLoader, root => root.AddComponent<RequestLoaderLogic>());
-        Window(WindowType.ConnectionError, root => { });
         Scenes[1] = () => Go("RoomButtons").AddComponent<RoomButtonsController>();
         StartGame();
         Click(Button<ReloadApplication>("Reload", null));

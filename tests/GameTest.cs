@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
         SceneManager.sceneLoaded += OnSceneLoaded;
         Window(WindowType.ViewMessage, MessageWindow);
         Window(WindowType.SitDownError, MessageWindow);
-        Window(WindowType.ConnectionError, MessageWindow);
+        Window(WindowType.ConnectionError, root => { });
     }
 
     public virtual void Dispose()
