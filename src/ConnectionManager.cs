@@ -249,18 +249,6 @@ public class ConnectionManager : MonoBehaviour
         }, null);
     }
 
-    public void GetAchievements(Action onDone)
-    {
-        Request("getAchievements", reply =>
-        {
-            Singleton<DirectoryHolder>.Instance.achievements = reply.ToObject<Achievements>();
-            if (onDone != null)
-            {
-                onDone();
-            }
-        }, null);
-    }
-
     /// <summary>
     /// board: friends, country, world, club, buddies or online; page is 1-based.
     /// </summary>

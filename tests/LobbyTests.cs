@@ -322,6 +322,7 @@ public class LobbyTests : GameTest
             paper.gameObject.AddComponent<OpenClubPaper>();
             Go("Anchor").AddComponent<tk2dCameraAnchor>().gameObject.AddComponent<FindCamera>();
         };
+        EngineHost.SetScreen(1920, 1080);
         StartGame();
         Assert.Equal(13.58f, menu.position.x, 2);
         Assert.Equal(Camera.main, Object.FindObjectOfType<tk2dCameraAnchor>().AnchorCamera);

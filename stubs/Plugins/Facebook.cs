@@ -17,10 +17,9 @@ namespace Facebook.Unity
         string Error { get; }
         bool Cancelled { get; }
         IDictionary<string, object> ResultDictionary { get; }
-        string RawResult { get; }
     }
-    public interface IShareResult : IResult { string PostId { get; } }
-    public interface IGraphResult : IResult { IList<object> ResultList { get; } }
+    public interface IShareResult : IResult { }
+    public interface IGraphResult : IResult { }
     public interface IAppInviteResult : IResult { }
     public interface ILoginResult : IResult { }
 
@@ -30,9 +29,6 @@ namespace Facebook.Unity
         public string Error => Message;
         public bool Cancelled => false;
         public IDictionary<string, object> ResultDictionary { get; } = new Dictionary<string, object> { { "error", Message } };
-        public string RawResult => "{\"error\":\"" + Message + "\"}";
-        public string PostId => null;
-        public IList<object> ResultList { get; } = new List<object>();
     }
 
     public static class FB
@@ -46,8 +42,6 @@ namespace Facebook.Unity
             onInitComplete?.Invoke();
         }
         public static void LogOut() { }
-        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) => callback?.Invoke(new Unavailable());
-        public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) => callback?.Invoke(new Unavailable());
         public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription,
             Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback = null) => callback?.Invoke(new Unavailable());
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)

@@ -10,8 +10,6 @@ namespace Firebase.Messaging
     public sealed class FirebaseMessage
     {
         public IDictionary<string, string> Data { get; internal set; } = new Dictionary<string, string>();
-        public string From { get; internal set; }
-        public string MessageId { get; internal set; }
     }
     public sealed class MessageReceivedEventArgs : EventArgs
     {
@@ -54,6 +52,6 @@ namespace Firebase.Messaging
         /// <summary>Host/test: delivers a push with this data to the MessageReceived handlers at once.</summary>
         public static void RaiseMessage(IDictionary<string, string> data)
             => messageHandlers?.Invoke(null, new MessageReceivedEventArgs(new FirebaseMessage
-            { Data = new Dictionary<string, string>(data), MessageId = Guid.NewGuid().ToString("N") }));
+            { Data = new Dictionary<string, string>(data) }));
     }
 }

@@ -32,14 +32,11 @@ namespace UnityEngine.Purchasing
         readonly string id;
         internal ProductMetadata(string id) { this.id = id; }
         public string localizedPriceString => StoreTestHooks.Prices.TryGetValue(id, out var p) ? p : "";
-        public string localizedTitle => id;
-        public string isoCurrencyCode => "";
     }
     public class ProductDefinition
     {
         public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
         public string id { get; }
-        public string storeSpecificId => id;
         public ProductType type { get; }
     }
     public class Product
@@ -47,10 +44,8 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition d) { definition = d; metadata = new ProductMetadata(d.id); }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase => true;
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt => receipt != null;
     }
     public class ProductCollection
     {
@@ -69,8 +64,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(string productId);
-        void InitiatePurchase(Product product);
-        void ConfirmPendingPurchase(Product product);
     }
     public interface IStoreListener
     {
@@ -123,7 +116,6 @@ namespace UnityEngine.Purchasing
                 product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
-            public void ConfirmPendingPurchase(Product product) { }
         }
     }
 }

@@ -1,21 +1,15 @@
 // Stand-in for 2D Toolkit (tk2d) UI and sprite components: plain state and events, nothing is drawn.
-// tk2dUIItem.SimulateClick (or Click, which a hidden or disabled item ignores) raises OnDown, OnUp, OnClick.
+// tk2dUIItem.SimulateClick raises OnClick.
 using System;
 using UnityEngine;
 
 public class tk2dUIItem : MonoBehaviour
 {
-    public event Action OnDown, OnUp, OnClick;
-    public event Action<tk2dUIItem> OnClickUIItem;
-    public bool IsPressed { get; private set; }
+    public event Action OnClick;
     public void SimulateClick()
     {
-        IsPressed = true; OnDown?.Invoke();
-        IsPressed = false; OnUp?.Invoke();
-        OnClick?.Invoke(); OnClickUIItem?.Invoke(this);
+        OnClick?.Invoke();
     }
-    /// <summary>A click as a touch would give it: ignored unless the item is active and enabled.</summary>
-    public bool Click() { if (!isActiveAndEnabled) return false; SimulateClick(); return true; }
 }
 
 public class tk2dUIScrollbar : MonoBehaviour
@@ -32,7 +26,6 @@ public class tk2dUIScrollbar : MonoBehaviour
 public class tk2dUIScrollableArea : MonoBehaviour
 {
     [SerializeField] float value;
-    public float ContentLength, VisibleAreaLength;
     public event Action<tk2dUIScrollableArea> OnScroll;
     public float Value
     {
@@ -44,16 +37,11 @@ public class tk2dUIScrollableArea : MonoBehaviour
 public class tk2dUIToggleButton : MonoBehaviour
 {
     [SerializeField] bool isOn;
-    public tk2dUIItem uiItem;
-    public event Action<tk2dUIToggleButton> OnToggle;
     public bool IsOn
     {
         get => isOn;
-        set { if (isOn == value) return; isOn = value; OnToggle?.Invoke(this); }
+        set { if (isOn == value) return; isOn = value; }
     }
-    void OnEnable() { if (uiItem != null) uiItem.OnClick += Flip; }
-    void OnDisable() { if (uiItem != null) uiItem.OnClick -= Flip; }
-    void Flip() { IsOn = !IsOn; }
 }
 
 public class tk2dUIUpDownButton : MonoBehaviour
@@ -69,11 +57,10 @@ public class tk2dUITextInput : MonoBehaviour
 {
     [SerializeField] string text = "";
     public int maxCharacterLength = 30;
-    public event Action<tk2dUITextInput> OnTextChange;
     public string Text
     {
         get => text;
-        set { var v = value ?? ""; if (v.Length > maxCharacterLength) v = v.Substring(0, maxCharacterLength); if (v == text) return; text = v; OnTextChange?.Invoke(this); }
+        set { var v = value ?? ""; if (v.Length > maxCharacterLength) v = v.Substring(0, maxCharacterLength); if (v == text) return; text = v; }
     }
 }
 
@@ -81,16 +68,12 @@ public class tk2dTextMesh : MonoBehaviour
 {
     [SerializeField] string m_text = "";
     public Color color = Color.white;
-    public int maxChars = 16;
     public string text { get => m_text; set => m_text = value ?? ""; }
-    public void Commit() { }
-    public void ForceBuild() { }
 }
 
 public class tk2dBaseSprite : MonoBehaviour
 {
     public Color color = Color.white;
-    public Vector3 scale = Vector3.one;
 }
 public class tk2dSprite : tk2dBaseSprite { }
 public class tk2dClippedSprite : tk2dBaseSprite

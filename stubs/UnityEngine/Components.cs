@@ -13,8 +13,7 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-        public Color backgroundColor = Color.black;
+        public float nearClipPlane = 0.3f;
         public float aspect => Screen.height == 0 ? 1 : (float)Screen.width / Screen.height;
         public static Camera main => allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera");
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
@@ -24,12 +23,6 @@ namespace UnityEngine
             return new Vector3(c.x + (p.x / Screen.width * 2 - 1) * orthographicSize * aspect,
                 c.y + (p.y / Screen.height * 2 - 1) * orthographicSize, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            var c = transform.position;
-            return new Vector3(((w.x - c.x) / (orthographicSize * aspect) + 1) / 2 * Screen.width,
-                ((w.y - c.y) / orthographicSize + 1) / 2 * Screen.height, w.z - c.z);
-        }
         public Ray ScreenPointToRay(Vector3 p)
         {
             var w = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
@@ -37,32 +30,26 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public RenderMode renderMode;
-        public int sortingOrder;
         public static void ForceUpdateCanvases() { }
     }
-    public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
 
     public struct Ray
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
     }
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
+        public bool enabled = true;
         internal virtual bool HoldsXY(Vector3 p) => false;
     }
     public class BoxCollider : Collider
@@ -83,29 +70,12 @@ namespace UnityEngine
             => Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.HoldsXY(ray.origin))
                 .Select(c => new RaycastHit { collider = c, distance = c.transform.position.z - ray.origin.z, point = new Vector3(ray.origin.x, ray.origin.y, c.transform.position.z) })
                 .Where(h => h.distance <= maxDistance).OrderBy(h => h.distance).ToArray();
-        public static bool Raycast(Ray ray, out RaycastHit hit)
-        {
-            var all = RaycastAll(ray); hit = all.FirstOrDefault(); return all.Length > 0;
-        }
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-        public Material material, sharedMaterial;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-    }
-    public class MeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; public bool flipX, flipY; }
+    public class Renderer : Component { }
+    public class SpriteRenderer : Renderer { public Sprite sprite; }
 
-    public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
-    public class Material : Object
-    {
-        public Shader shader; public Color color = Color.white; public Texture mainTexture;
-        public Material(Shader shader) { this.shader = shader; name = shader?.name; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
-    }
+    public class Material : Object { }
 
     public class Texture : Object { public virtual int width { get; set; } public virtual int height { get; set; } }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
@@ -140,7 +110,6 @@ namespace UnityEngine
         /// <summary>There is no screen to read: pixels stay as they are.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public void Resize(int w, int h) { width = w; height = h; image = null; }
         /// <summary>The loaded PNG, or a black PNG of the texture's size.</summary>
         public byte[] EncodeToPNG()
         {
@@ -184,32 +153,21 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public string lastPlayed { get; private set; }
-        public bool isPlaying => lastPlayed != null;
-        public bool Play() { lastPlayed = lastPlayed ?? ""; return true; }
         public bool Play(string animation) { lastPlayed = animation; return true; }
-        public bool IsPlaying(string animation) => lastPlayed == animation;
-        public void Stop() { lastPlayed = null; }
     }
 
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
     public class AudioSource : Behaviour
     {
-        public AudioClip clip; public float volume = 1, pitch = 1; public bool mute, loop, playOnAwake = true;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
+        public bool mute;
         public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes, string name) { data = bytes; this.name = name; }
         public string text { get { var s = System.Text.Encoding.UTF8.GetString(data); return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s; } }
-        public byte[] bytes => data;
         public override string ToString() => text;
     }
 
@@ -226,7 +184,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == name || Path.GetFileName(f) == name)
                 .OrderBy(f => f.Length).FirstOrDefault();
         }
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {

@@ -17,23 +17,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> f; public WaitUntil(Func<bool> predicate) { f = predicate; }
-        public override bool keepWaiting => !f();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> f; public WaitWhile(Func<bool> predicate) { f = predicate; }
-        public override bool keepWaiting => f();
-    }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner; internal IEnumerator root; internal string method;
@@ -43,14 +26,10 @@ namespace UnityEngine
 
     public static class Time
     {
-        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; } = 1f / 30;
-        public static float unscaledDeltaTime => deltaTime;
-        public static float unscaledTime => time;
         public static float timeScale { get; set; } = 1;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
     }
 
     internal static class Engine
@@ -400,7 +379,6 @@ namespace UnityEngine
             {
                 Time.frameCount++;
                 Time.time += Time.deltaTime;
-                Input.BeginFrame();
                 var now = later.ToArray(); later.Clear();
                 foreach (var a in now) try { a(); } catch (Exception e) { Report(e); }
                 for (int pass = 0; pass < 10; pass++)
@@ -433,9 +411,6 @@ namespace UnityEngine
         public static readonly List<Exception> Exceptions = new List<Exception>();
         /// <summary>Raised by Reset, so plug-in stand-ins can clear their own state.</summary>
         public static event Action OnReset;
-        public static bool QuitRequested { get; internal set; }
-        /// <summary>Addresses passed to Application.OpenURL.</summary>
-        public static readonly List<string> OpenedUrls = new List<string>();
         public static float DeltaTime { set => Time.deltaTime = value; }
 
         public static void Reset()
@@ -450,7 +425,6 @@ namespace UnityEngine
             Input.ResetState();
             Screen.width = 1280; Screen.height = 720;
             Exceptions.Clear();
-            QuitRequested = false; OpenedUrls.Clear();
             OnReset?.Invoke();
         }
 
@@ -474,8 +448,6 @@ namespace UnityEngine
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         public static void SetTouches(params Touch[] touches) => Input.touches = touches ?? new Touch[0];
         public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
-        /// <summary>Holds or releases a mouse button; GetMouseButtonDown/Up report the change in the next frame.</summary>
-        public static void SetMouseButton(int button, bool pressed) => Input.held[button] = pressed;
 
         /// <summary>Marks a hierarchy as an asset: out of the scene, never updated, survives scene loads;
         /// Instantiate gives an active copy that is awoken as usual.</summary>

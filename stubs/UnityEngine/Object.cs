@@ -10,9 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.All)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-    public class Space : Attribute { public float height; public Space() { height = 8; } public Space(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-    public class Header : Attribute { public string header; public Header(string header) { this.header = header; } }
+    public class Space : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
     {
@@ -35,12 +33,8 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
-        public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
         public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj, 0);
-        public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) { if (!(obj is null)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -48,12 +42,6 @@ namespace UnityEngine
         }
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-            => Engine.Clone(original, parent, instantiateInWorldSpace, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => Engine.Clone(original, null, false, position);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => Engine.Clone(original, parent, true, position);
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
@@ -78,7 +66,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -101,7 +88,6 @@ namespace UnityEngine
             selfActive = value;
             Engine.Refresh(this);
         }
-        public bool CompareTag(string t) => tag == t;
         // activeInHierarchy, except that a prefab asset counts as active (GetComponentsInChildren on a prefab).
         internal bool ActiveChain() => selfActive && !destroyed && (m_Transform.m_Parent is null || m_Transform.m_Parent.gameObject.ActiveChain());
 
@@ -113,8 +99,6 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -129,15 +113,6 @@ namespace UnityEngine
             if (!inactive && !go.ActiveChain()) return;
             foreach (var c in go.components) if (!c.destroyed && c is T t) list.Add(t);
             foreach (var ch in go.m_Transform.children.ToArray()) Collect(ch.gameObject, inactive, list);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_Transform; !(t is null); t = t.m_Parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
         }
 
         public static GameObject Find(string name)
@@ -157,9 +132,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => g.live && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -169,16 +141,10 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.m_Transform;
         public override string name { get => go?.name; set { if (!(go is null)) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -189,7 +155,6 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled == value) return; m_Enabled = value; Engine.EnabledChanged(this); }
         }
-        public bool isActiveAndEnabled => m_Enabled && !(go is null) && go.live;
     }
 
     public class MonoBehaviour : Behaviour
@@ -204,10 +169,6 @@ namespace UnityEngine
             return e == null ? null : Engine.StartCoroutine(this, e, methodName);
         }
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.method == methodName);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -217,9 +178,7 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Quaternion rotation { get => localRotation; set => localRotation = value; }
         public Vector3 localEulerAngles { get; set; }
-        public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
         public Vector3 position
         {
             get => (m_Parent is null ? Vector3.zero : m_Parent.position) + localPosition;
@@ -231,7 +190,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             for (var t = p; !(t is null); t = t.m_Parent) if (ReferenceEquals(t, this)) return;
@@ -246,15 +204,6 @@ namespace UnityEngine
             p?.children.Add(this);
             if (worldPositionStays) position = pos;
         }
-        public int GetSiblingIndex() => m_Parent is null ? 0 : m_Parent.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent is null) return;
-            m_Parent.children.Remove(this);
-            m_Parent.children.Insert(Math.Max(0, Math.Min(index, m_Parent.children.Count)), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public Transform Find(string n)
         {
             var t = this;
@@ -265,11 +214,8 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) { for (var t = this; !(t is null); t = t.m_Parent) if (ReferenceEquals(t, p)) return true; return false; }
-        public void Translate(Vector3 v) => localPosition += v;
         /// <summary>Kept as plain angles (no effect on positions).</summary>
         public void Rotate(float xAngle, float yAngle, float zAngle) => localEulerAngles += new Vector3(xAngle, yAngle, zAngle);
-        public void Rotate(Vector3 eulers) => localEulerAngles += eulers;
         internal virtual void CopyFrom(Transform t) { localPosition = t.localPosition; localScale = t.localScale; localRotation = t.localRotation; localEulerAngles = t.localEulerAngles; }
     }
 
@@ -279,8 +225,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
         internal override void CopyFrom(Transform t)
         {
             base.CopyFrom(t);

@@ -14,8 +14,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int index) { buildIndex = index; }
         public int buildIndex { get; }
         public string name => buildIndex >= 0 && buildIndex < SceneManager.names.Length ? SceneManager.names[buildIndex] : null;
-        public bool isLoaded => SceneManager.active.buildIndex == buildIndex;
-        public bool IsValid() => name != null;
         public override string ToString() => name;
     }
 
@@ -24,10 +22,7 @@ namespace UnityEngine.SceneManagement
         internal static readonly string[] names = { "StartGame", "Lobby", "Room" };
         internal static Scene active = new Scene(0);
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => names.Length;
         public static Scene GetActiveScene() => active;
-        public static Scene GetSceneByBuildIndex(int index) => new Scene(index);
         public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode)

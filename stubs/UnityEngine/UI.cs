@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
     [Serializable]
@@ -23,8 +21,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
     }
 }
@@ -41,55 +37,34 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public Material material;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = m_Color; c.a = alpha; m_Color = c; }
-        public void SetAllDirty() { }
     }
     public class MaskableGraphic : Graphic { }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize = 14;
-        public TextAnchor alignment;
     }
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public Sprite sprite, overrideSprite;
-        public Type type;
-        public float fillAmount = 1;
-        public bool preserveAspect;
-        public void SetNativeSize() { }
+        public Sprite sprite;
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
 
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        public bool IsInteractable() => m_Interactable && isActiveAndEnabled;
     }
     public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-        /// <summary>A click as the event system would give it: onClick when active and interactable.</summary>
-        public void Press() { if (IsInteractable()) m_OnClick.Invoke(); }
     }
-    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
     public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
-        public Graphic graphic;
         public bool isOn
         {
             get => m_IsOn;
@@ -103,7 +78,6 @@ namespace UnityEngine.UI
         public float minValue = 0, maxValue = 1;
         public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
-        public float normalizedValue { get => maxValue == minValue ? 0 : (value - minValue) / (maxValue - minValue); set => this.value = minValue + (maxValue - minValue) * value; }
         public virtual float value
         {
             get => m_Value;
@@ -118,16 +92,11 @@ namespace UnityEngine.UI
     }
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [SerializeField] string m_Text = "";
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public int characterLimit;
-        public ContentType contentType;
         public Text textComponent;
-        public Graphic placeholder;
         public bool isFocused { get; private set; }
         public string text
         {
@@ -143,7 +112,6 @@ namespace UnityEngine.UI
             }
         }
         public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
     }
     public class Dropdown : Selectable
     {
@@ -151,10 +119,7 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text; public Sprite image;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
         [SerializeField] int m_Value;
@@ -178,19 +143,9 @@ namespace UnityEngine.UI
             if (captionText != null) captionText.text = o?.text ?? "";
             if (captionImage != null) captionImage.sprite = o?.image;
         }
-        public void AddOptions(List<string> texts) { foreach (var t in texts) options.Add(new OptionData(t)); RefreshShownValue(); }
-        public void AddOptions(List<OptionData> opts) { options.AddRange(opts); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
-    }
-    public class ScrollRect : UIBehaviour
-    {
-        public RectTransform content;
-        public bool horizontal = true, vertical = true;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition = 1;
     }
     public static class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal readonly List<(string field, byte[] data, string file, string mime)> files = new List<(string, byte[], string, string)>();
         public Dictionary<string, string> headers { get; } = new Dictionary<string, string>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
             => files.Add((fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
         internal HttpContent Content()
@@ -33,10 +32,9 @@ namespace UnityEngine
             }
             return m;
         }
-        public byte[] data => Content().ReadAsByteArrayAsync().Result;
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         // One connection per request, so a server restarted between tests never meets a stale pooled one.
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30), DefaultRequestHeaders = { ConnectionClose = true } };
@@ -62,16 +60,6 @@ namespace UnityEngine
             Interlocked.Increment(ref Engine.pendingRequests);
             task = Run(req);
         }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            this.url = url;
-            var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
-            if (postData != null) req.Content = new ByteArrayContent(postData);
-            if (headers != null) foreach (var h in headers) if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value)) req.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
-            Interlocked.Increment(ref Engine.pendingRequests);
-            task = Run(req);
-        }
 
         async Task Run(HttpRequestMessage req)
         {
@@ -89,8 +77,6 @@ namespace UnityEngine
         }
 
         public bool isDone => done;
-        public float progress => done ? 1 : 0;
-        public byte[] bytes => done ? body : new byte[0];
         public string text
         {
             get
@@ -109,6 +95,5 @@ namespace UnityEngine
                 return tex;
             }
         }
-        public void Dispose() { }
     }
 }
