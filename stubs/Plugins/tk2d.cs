@@ -12,56 +12,38 @@ public class tk2dUIItem : MonoBehaviour
     }
 }
 
-public class tk2dUIScrollbar : MonoBehaviour
+/// <summary>A scroll value (0..1); setting a new one raises OnScroll.</summary>
+public class tk2dUIScroll<T> : MonoBehaviour where T : tk2dUIScroll<T>
 {
     [SerializeField] float value;
-    public event Action<tk2dUIScrollbar> OnScroll;
+    public event Action<T> OnScroll;
     public float Value
     {
         get => value;
-        set { var v = Mathf.Clamp01(value); if (v == this.value) return; this.value = v; OnScroll?.Invoke(this); }
+        set { var v = Mathf.Clamp01(value); if (v == this.value) return; this.value = v; OnScroll?.Invoke((T)this); }
     }
 }
 
-public class tk2dUIScrollableArea : MonoBehaviour
-{
-    [SerializeField] float value;
-    public event Action<tk2dUIScrollableArea> OnScroll;
-    public float Value
-    {
-        get => value;
-        set { var v = Mathf.Clamp01(value); if (v == this.value) return; this.value = v; OnScroll?.Invoke(this); }
-    }
-}
+public class tk2dUIScrollbar : tk2dUIScroll<tk2dUIScrollbar> { }
+
+public class tk2dUIScrollableArea : tk2dUIScroll<tk2dUIScrollableArea> { }
 
 public class tk2dUIToggleButton : MonoBehaviour
 {
-    [SerializeField] bool isOn;
-    public bool IsOn
-    {
-        get => isOn;
-        set { if (isOn == value) return; isOn = value; }
-    }
+    public bool IsOn;
 }
 
 public class tk2dUIUpDownButton : MonoBehaviour
 {
-    public GameObject upStateGO, downStateGO;
     public bool IsDown { get; private set; }
-    public void ButtonDown() { IsDown = true; Show(); }
-    public void ButtonUp() { IsDown = false; Show(); }
-    void Show() { if (upStateGO != null) upStateGO.SetActive(!IsDown); if (downStateGO != null) downStateGO.SetActive(IsDown); }
+    public void ButtonDown() { IsDown = true; }
+    public void ButtonUp() { IsDown = false; }
 }
 
 public class tk2dUITextInput : MonoBehaviour
 {
     [SerializeField] string text = "";
-    public int maxCharacterLength = 30;
-    public string Text
-    {
-        get => text;
-        set { var v = value ?? ""; if (v.Length > maxCharacterLength) v = v.Substring(0, maxCharacterLength); if (v == text) return; text = v; }
-    }
+    public string Text { get => text; set => text = value ?? ""; }
 }
 
 public class tk2dTextMesh : MonoBehaviour
