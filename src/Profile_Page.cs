@@ -60,7 +60,7 @@ public class Profile_Page : MonoBehaviour {
 
     void Start() {
         InitProfileData();
-        InitButtonData(Button.SendGift);
+        InitButtonData(Button.SendGift, Button.Invite, Button.Pvp);
     }
 
     /// <summary>
@@ -105,8 +105,21 @@ public class Profile_Page : MonoBehaviour {
             : Provider.Instance.Helper.ConvertMoney(Singleton<PlayerHolder>.Instance.userProfile.info.balance.ToString(),MoneyDisplayMode.MODE_SHORT_CUT);
     }
 
+    /// <summary>
+    /// Reads the status from the event itself, as ProfileController may update info.vip before or
+    /// after this handler runs.
+    /// </summary>
     void OnUserVipUpdate(string userId, string vipStatus)
     {
+        if (vip != null && Singleton<PlayerHolder>.Instance.userProfile.info.id.ToString() == userId)
+        {
+            int status = int.Parse(vipStatus);
+            vip.SetActive(status != 0);
+            if (status != 0)
+            {
+                vip.GetComponent<Image>().sprite = vipIcons[status - 1];
+            }
+        }
     }
 
 
@@ -426,7 +439,7 @@ public class Profile_Page : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only SendGift has setup; other Button values do nothing.
+    /// SendGift, Invite and Pvp have setup; SendChips does nothing.
     /// </summary>
     private void SetupButtonData(Button button)
     {
@@ -438,6 +451,13 @@ public class Profile_Page : MonoBehaviour {
                 openGiftShopButton.playerId = Singleton<PlayerHolder>.Instance.userProfile.info.id.ToString();
                 openGiftShopButton.playerName = Singleton<PlayerHolder>.Instance.userProfile.info.name;
             }
+                break;
+            case Button.Invite:
+                buttonBlock.GetComponentInChildren<InviteBuddyButton>(true).playerId = Singleton<PlayerHolder>.Instance.userProfile.info.id.ToString();
+                buttonBlock.GetComponentInChildren<DeleteBuddy>(true).playerId = Singleton<PlayerHolder>.Instance.userProfile.info.id.ToString();
+                break;
+            case Button.Pvp:
+                buttonBlock.GetComponentInChildren<PvpRequestButton>(true).receiverPhoto = Singleton<PlayerHolder>.Instance.userProfile.info.photo;
                 break;
         }
     }

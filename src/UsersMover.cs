@@ -100,6 +100,7 @@ public class UsersMover : MonoBehaviour
                 yield return new WaitForEndOfFrame();
             }
             while (move < 1);
+            RotateUsers(rotateTo);
             // Runs the fade backwards from 1 to 0, so the photos disappear and the frames scale
             // from 0 back up to their final size.
             fade = 1;
@@ -126,6 +127,7 @@ public class UsersMover : MonoBehaviour
                 yield return new WaitForEndOfFrame();
             }
             while (fade > 0);
+            RotateUsers(rotateTo);
             // The small frames are hidden again once the fade-out is done.
             for (int i = 0; i < smallFrame.Length;i++)
             {

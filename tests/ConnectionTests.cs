@@ -90,8 +90,7 @@ public class ConnectionTests : GameTest
         Server.PostEvent(1, "{\"type\":\"buddy_request\",\"sender\":{\"id\":\"4\",\"name\":\"Carl\"}}");
         Assert.True(Until(() => Message == "Carl wants to be your buddy", 5));
         Server.User(1).requests.Add(4);
-        Button<InviteBuddyButton>("invite", null).playerId = "4";
-        Click(Object.FindObjectOfType<InviteBuddyButton>());
+        Provider.Instance.ConnectionManager.SendBuddyRequest("4");
         Assert.True(Until(() => buddies.Contains("41True")));
         Assert.Contains(4, Server.User(1).buddies);
         Assert.Contains(Server.Events[4], e => (string)e["type"] == "buddy_response");

@@ -144,8 +144,20 @@ public class CoreTests : GameTest
             RalriRen.Options options = root.AddComponent<RalriRen.Options>();
             Set(options, "settingsButton", Add<tk2dUIItem>("settingsTab", root.transform));
             Set(options, "helpButton", Add<tk2dUIItem>("helpTab", root.transform));
-            Set(options, "settingsPage", Go("settings", root.transform).transform);
+            Transform settingsPage = Go("settings", root.transform).transform;
+            Set(options, "settingsPage", settingsPage);
             Set(options, "helpPage", Go("help", root.transform).transform);
+            GameObject sw = Go("Switch", settingsPage, false);
+            RalriRen.SwitchButton button = sw.AddComponent<RalriRen.SwitchButton>();
+            sw.AddComponent<tk2dUIItem>();
+            Set(button, "on", Go("on", sw.transform));
+            Set(button, "off", Go("off", sw.transform));
+            Transform knob = Go("knob", sw.transform).transform;
+            knob.localPosition = new Vector3(-1, 0, 0);
+            Set(button, "moveButton", knob);
+            button.moveSpeeed = 10;
+            Set(sw.AddComponent<RalriRen.SoundSwitch>(), "button", button);
+            sw.SetActive(true);
         });
         StartGame();
         GameObject go = Go("Settings", null, false);
@@ -172,26 +184,21 @@ public class CoreTests : GameTest
         Assert.Equal(AudioState.PlayAll, Singleton<AudioManager>.Instance.State);
         Assert.True(Until(() => Server.User(1).volume == 100), "volume 100 on the server");
 
-        GameObject sw = Go("Switch", null, false);
-        RalriRen.SwitchButton button = sw.AddComponent<RalriRen.SwitchButton>();
-        sw.AddComponent<tk2dUIItem>();
-        Set(button, "on", Go("on", sw.transform));
-        Set(button, "off", Go("off", sw.transform));
-        Transform knob = Go("knob", sw.transform).transform;
-        knob.localPosition = new Vector3(-1, 0, 0);
-        Set(button, "moveButton", knob);
-        button.moveSpeeed = 10;
-        Set(sw.AddComponent<RalriRen.SoundSwitch>(), "button", button);
-        sw.SetActive(true);
+        // the switch on the options' settings page, muted, then shown again after the help tab
+        GameObject options = Popups.OpenPopup(WindowType.Settings, WindowState.Settings);
         EngineHost.RunFrame();
+        RalriRen.SwitchButton button = options.GetComponentInChildren<RalriRen.SwitchButton>();
         Click(button);
         Assert.True(Until(() => Singleton<AudioManager>.Instance.State == AudioState.MuteAll, 2), "switch mutes");
-
-        GameObject options = Popups.OpenPopup(WindowType.Settings, WindowState.HelpSupport);
         Transform help = options.transform.Find("help"), page = options.transform.Find("settings");
+        Click(options.transform.Find("helpTab"));
         Assert.True(help.gameObject.activeSelf && !page.gameObject.activeSelf);
         Click(options.transform.Find("settingsTab"));
         Assert.True(page.gameObject.activeSelf && !help.gameObject.activeSelf);
+        EngineHost.RunFrame();
+        Click(button);
+        Assert.True(Until(() => Singleton<AudioManager>.Instance.State == AudioState.PlayAll, 2), "switch plays");
+        Assert.Equal(-1, Get<Transform>(button, "moveButton").localPosition.x);
     }
 
     [Theory]

@@ -216,23 +216,13 @@ public class LeaderboardTests : GameTest
     }
 
     [Fact]
-    public void BuddyRequestDeleteAndBrag()
+    public void BragAsksToConnectFacebookOrBragsWithLoginTypeOne()
     {
         Window(WindowType.Leaderboard, r => Board(r, 3));
         Window(WindowType.ConnectToFacebookPopup, r => { });
         StartGame();
-        InviteBuddyButton invite = Button<InviteBuddyButton>("invite", null);
-        invite.playerId = "5";
-        Click(invite);
-        Assert.True(Until(() => Server.User(5).requests.Contains(1), 5));
-        Assert.True(Until(() => WindowText(WindowType.ViewMessage) == "Buddy request sent!", 5));
-        DeleteBuddy delete = Button<DeleteBuddy>("delete", null);
-        delete.playerId = "3";
-        Click(delete);
-        Assert.True(Until(() => !Server.User(1).buddies.Contains(3) && !Server.User(3).buddies.Contains(1), 5));
-        Assert.Contains(Server.Events[3], e => (string)e["type"] == "buddy_delete");
         Provider.Instance.ApplicationManager.SendLeaderBoard(true);
-        Assert.True(Until(() => Names<LeaderboardPage>() == "Ann,Player", 5), Names<LeaderboardPage>());
+        Assert.True(Until(() => Names<LeaderboardPage>() == "Ann,Bob,Player", 5), Names<LeaderboardPage>());
         LeaderboardFrame ann = Center<LeaderboardPage>().GetComponentsInChildren<LeaderboardFrame>().First(f => f.user_id == "2");
         ann.SendBragClick();
         Assert.True(IsOpen(WindowType.ConnectToFacebookPopup) && !IsOpen(WindowType.Leaderboard));

@@ -39,7 +39,11 @@ public class ProfileTests : GameTest
         Set(p, "vipIcons", new[] { Icon("vip1"), Icon("vip2") });
         p.buyVipUsersButton = Go("buyVipUsers", page).transform;
         p.openBuyChips = Go("buyChips", page);
-        RalriRen.Profile tk = Go("tkProfile", page).AddComponent<RalriRen.Profile>();
+        p.buttonBlock = Go("buttons", page).transform;
+        Button<InviteBuddyButton>("invite", p.buttonBlock);
+        Button<DeleteBuddy>("delete", p.buttonBlock);
+        Button<PvpRequestButton>("pvp", p.buttonBlock);
+        RalriRen.Profile tk = Go("tkProfile", root.transform).AddComponent<RalriRen.Profile>();
         foreach (string n in new[] { "playerName", "playerSince", "maxGain", "maxChips", "level", "buddies", "country", "chips", "exp" })
             Set(tk, n, Add<tk2dTextMesh>(n, tk.transform));
         foreach (string n in new[] { "achievementButton", "giftsButton", "combinationsButton" })
@@ -75,13 +79,18 @@ public class ProfileTests : GameTest
         RalriRen.Profile tk = Object.FindObjectOfType<RalriRen.Profile>();
         Assert.Equal("Player", Get<tk2dTextMesh>(tk, "playerName").text);
         Assert.Equal("450/600", Get<tk2dTextMesh>(tk, "exp").text);
-        // tabs
+        // tabs, from a ProfileButton and from RalriRen.Profile's buttons
         ProfileButton tab = Go("tab").AddComponent<ProfileButton>();
         tab.profilePage = ProfilePage.Achievement;
         tab.Click();
         Assert.True(Get<GameObject>(SingletonCustom<ProfileController>.Instance, "_achements").activeSelf);
         Assert.False(Page.gameObject.activeSelf);
         Assert.True(SingletonCustom<ProfileController>.Instance.AchievementToggle.isOn);
+        foreach (var (button, page) in new[] { ("giftsButton", "_gifts"), ("combinationsButton", "_combinations"), ("achievementButton", "_achements") })
+        {
+            Get<tk2dUIItem>(tk, button).SimulateClick();
+            Assert.True(Get<GameObject>(SingletonCustom<ProfileController>.Instance, page).activeSelf, button);
+        }
         tab.profilePage = ProfilePage.Profile;
         tab.Click();
         // a balance event for the shown player
@@ -93,10 +102,11 @@ public class ProfileTests : GameTest
     }
 
     [Fact]
-    public void AnotherPlayersProfileFromALeaderboardRowFollowsVipAndBuddyEvents()
+    public void AnotherPlayersProfileFromALeaderboardRowFollowsVipAndBuddyEventsAndItsButtonsActOnIt()
     {
         Window(WindowType.ProfileRoot, ProfileWindow);
         Window(WindowType.Leaderboard, r => LeaderboardTests.Board(r, 3));
+        Window(WindowType.PvPGameRequest_Wait, r => { var w = r.AddComponent<PvpGameRequestWaitPopUp>(); w.senderPhoto = Add<Image>("own", r.transform).gameObject; w.playerPhoto = Add<Image>("other", r.transform).gameObject; });
         StartGame();
         Provider.Instance.ApplicationManager.SendLeaderBoard(true);
         Assert.True(Until(() => LeaderboardTests.Names<LeaderboardPage>() == "Ann,Bob,Player", 5));
@@ -108,10 +118,25 @@ public class ProfileTests : GameTest
         Assert.False(Page.openBuyChips.activeSelf);
         Assert.Equal("vip1", Get<GameObject>(Page, "vip").GetComponent<Image>().sprite.name);
         Assert.False(Page.buyVipUsersButton.gameObject.activeSelf);
+        Assert.Equal("150000", Get<tk2dTextMesh>(Object.FindObjectOfType<RalriRen.Profile>(), "maxChips").text);
         Assert.True(Player.userProfile.buddy);
         Server.PostEvent(1, "{\"type\":\"vip\",\"id\":\"2\",\"vip\":\"2\"}");
         Server.PostEvent(1, "{\"type\":\"buddy_delete\",\"sender\":{\"id\":\"2\",\"name\":\"Ann\"}}");
         Assert.True(Until(() => Player.userProfile.info.vip == 2 && !Player.userProfile.buddy, 5));
+        Assert.Equal("vip2", Get<GameObject>(Page, "vip").GetComponent<Image>().sprite.name);
+        // the profile's buttons: delete Ann as a buddy, ask her again, invite her to a 1x1
+        Click(Page.buttonBlock.GetComponentInChildren<DeleteBuddy>());
+        Assert.True(Until(() => !Server.User(1).buddies.Contains(2) && !Server.User(2).buddies.Contains(1), 5));
+        Assert.Contains(Server.Events[2], e => (string)e["type"] == "buddy_delete");
+        Click(Page.buttonBlock.GetComponentInChildren<InviteBuddyButton>());
+        Assert.True(Until(() => Server.User(2).requests.Contains(1), 5));
+        Assert.True(Until(() => WindowText(WindowType.ViewMessage) == "Buddy request sent!", 5));
+        Singleton<PopupViewManager>.Instance.ClosePopup();
+        EngineHost.RunFrame();
+        Click(Page.buttonBlock.GetComponentInChildren<PvpRequestButton>());
+        Assert.True(Until(() => Server.Events[2].Any(e => (string)e["type"] == "1x1"), 5));
+        PvpGameRequestWaitPopUp wait = Object.FindObjectOfType<PvpGameRequestWaitPopUp>();
+        Assert.True(Until(() => wait.playerPhoto.GetComponent<Image>().sprite != null, 5));
     }
 
     [Fact]

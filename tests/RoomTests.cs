@@ -165,10 +165,13 @@ public class RoomTests : GameTest
         Assert.True(Until(() => Player.Balance == 50550m));
         Assert.False(IsOpen(WindowType.SitDown));
         Assert.All(seats, s => Assert.False(s.freePlace.activeSelf));
+        // a rebuy: up to the table maximum less the 1050 on the table
         dialog = PickSeat(3);
+        dialog.scrollbar.Value = 0.2f;
+        Assert.Equal("270", dialog.textRate.text);
         SitIn(dialog);
-        Assert.True(Until(() => table.GetUserChips() == 1150m));
-        Assert.Equal((1150m, 50450m), (Seat("r1", 3).stack, Server.User(1).balance));
+        Assert.True(Until(() => table.GetUserChips() == 1320m));
+        Assert.Equal((1320m, 50280m), (Seat("r1", 3).stack, Server.User(1).balance));
     }
 
     [Theory]
@@ -238,10 +241,11 @@ public class RoomTests : GameTest
     {
         Enter("r1");
         Assert.Equal(4, mover.rotateTo);
+        EngineHost.DeltaTime = 1f / 60;
         SitIn(PickSeat(7));
         Assert.True(Until(() => mover.rotateTo == 7 && !mover.smallFrame[0].gameObject.activeSelf));
         Assert.Equal(4, mover.controllers[7].staticElementsID);
-        Assert.InRange(seats[7].transform.position.x, 40f, 44f);
+        Assert.Equal((40f, 60f, 40f), (seats[7].transform.position.x, seats[0].transform.position.x, mover.controllers[7].targetChips.transform.position.x));
         Assert.Equal(1.1f, mover.userFrames[7].transform.localScale.x, 3);
         Assert.Equal(0.9f, mover.userFrames[0].transform.localScale.x, 3);
         Enter("r1");

@@ -55,7 +55,7 @@ namespace RalriRen
             // The value is negated before being passed to ConvertMoney, as is every figure in this
             // window.
             this.maxGain.text =  Provider.Instance.Helper.ConvertMoney(-Singleton<PlayerHolder>.Instance.userProfile.stats.common.max_gain, 0);
-            this.maxChips.text = Provider.Instance.Helper.ConvertMoney(-Singleton<PlayerHolder>.Instance.userInfo.balance, 0);
+            this.maxChips.text = Provider.Instance.Helper.ConvertMoney(-Singleton<PlayerHolder>.Instance.userProfile.info.max_amount, 0);
             // Level N takes its name from levels[N - 1], so levels are 1-based. A level of 0 or
             // one past the end of the list throws.
             this.level.text = Singleton<PlayerHolder>.Instance.userProfile.info.level.ToString() + "  " + Singleton<ConfigurationData>.Instance.pokerConfiguration.levels.levels[Singleton<PlayerHolder>.Instance.userProfile.info.level - 1].name;
@@ -89,14 +89,17 @@ namespace RalriRen
 
         private void OnAchievementButtonClick()
         {
+            SingletonCustom<ProfileController>.Instance.InitPage(ProfilePage.Achievement);
         }
 
         private void OnGiftsButtonClick()
         {
+            SingletonCustom<ProfileController>.Instance.InitPage(ProfilePage.Gifts);
         }
 
         private void OnCombinationsButtonClick()
         {
+            SingletonCustom<ProfileController>.Instance.InitPage(ProfilePage.Combinations);
         }
 
         public void InitMessage(WindowState state, params string[] msg)

@@ -63,10 +63,9 @@ namespace RalriRen
             // and the balance covers it.
             if(curRate + minStep > rate)
 			{
-                decimal userChips = SingletonCustom<RoomGameManager>.Instance.GetUserChips();
-                // Chips already on the table count toward the table maximum, so a rebuy cannot
-                // push the stack past it.
-                if (curRate + userChips <= maxRate)
+                // Start already took the chips on the table off maxRate, so a rebuy cannot push
+                // the stack past the table maximum.
+                if (curRate <= maxRate)
                 {
                     if (ballance - curRate > 0)
                     {

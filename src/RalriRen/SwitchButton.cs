@@ -37,6 +37,7 @@ namespace RalriRen
 
         private float onPos;
         private float offPos;
+        private bool positionsTaken;
 
         public float moveSpeeed = 1f;
 
@@ -51,23 +52,19 @@ namespace RalriRen
 
         public void SetOnState(bool enable)
         {
-            // The knob's current x is taken as the on position and its mirror as off, so this must
-            // be called while the knob sits at the on side.
-            onPos = moveButton.localPosition.x;
-            offPos = -onPos;
-            if (enable)
+            // The knob's x at the first call is taken as the on position and its mirror as off, so
+            // the first call must come while the knob sits at the on side.
+            if (!positionsTaken)
             {
-                state = State.On;
+                onPos = moveButton.localPosition.x;
+                offPos = -onPos;
+                positionsTaken = true;
             }
-            else
-            {
-                state = State.Off;
-
-                Vector3 newPos = moveButton.transform.localPosition;
-                // Mirrors the knob to the off side without animation.
-                newPos.x = -newPos.x;
-                moveButton.transform.localPosition = newPos;
-            }
+            Vector3 newPos = moveButton.transform.localPosition;
+            // Puts the knob on its side without animation.
+            newPos.x = enable ? onPos : offPos;
+            moveButton.transform.localPosition = newPos;
+            state = enable ? State.On : State.Off;
         }
 
         private void Click()

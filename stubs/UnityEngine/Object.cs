@@ -142,7 +142,7 @@ namespace UnityEngine
         public Transform transform => go?.m_Transform;
         public override string name { get => go?.name; set { if (!(go is null)) go.name = value; } }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
     }
