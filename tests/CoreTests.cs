@@ -123,9 +123,15 @@ public class CoreTests : GameTest
         Assert.Equal(1, Scene);
         Assert.False(IsOpen(WindowType.Loader));
 
-        Go("Splash").AddComponent<GoToSplashScreen>().Click();
-        Assert.Equal(0, Scene);
-        Assert.True(Until(() => Scene == 1), "the start leads to the lobby again");
+        // the time bonus, ready again before each click, is collected on every one
+        for (int i = 0; i < 10; i++)
+        {
+            Server.User(1).lastTimeBonus = 0;
+            decimal balance = Player.userInfo.balance;
+            Go("Splash").AddComponent<GoToSplashScreen>().Click();
+            Assert.Equal(0, Scene);
+            Assert.True(Until(() => Scene == 1 && Player.userInfo.balance == balance + 500), "the start leads to the lobby again, with the bonus");
+        }
 
         Popups.OpenRequestLoader(true);
         EngineHost.DeltaTime = 1;

@@ -234,6 +234,7 @@ public class LeaderboardTests : GameTest
         Provider.Instance.ApplicationManager.SendLeaderBoard(true);
         Assert.True(Until(() => Names<LeaderboardPage>() == "Ann,Player", 5), Names<LeaderboardPage>());
         LeaderboardFrame ann = Center<LeaderboardPage>().GetComponentsInChildren<LeaderboardFrame>().First(f => f.user_id == "2");
+        Assert.True(ann.bragImage.interactable);
         ann.SendBragClick();
         Assert.True(IsOpen(WindowType.ConnectToFacebookPopup) && !IsOpen(WindowType.Leaderboard));
         PlayerPrefs.SetInt("LoginType", 1);

@@ -66,7 +66,7 @@ public class ProfileTests : GameTest
         Assert.Equal("PLAYER", Get<InputField>(Page, "userName").text);
         Assert.Equal("3  " + Singleton<ConfigurationData>.Instance.pokerConfiguration.levels.levels[2].name, Text("level"));
         Assert.Equal("450/600 XP", Text("expa"));
-        Assert.Equal("3/13", Text("achievements"));
+        Assert.Equal("3/14", Text("achievements"));
         Assert.Equal("120 Games", Text("statText1"));
         Assert.Equal("de", Get<Image>(Page, "flag").sprite.name);
         Assert.False(Get<GameObject>(Page, "vip").activeSelf);
@@ -75,6 +75,7 @@ public class ProfileTests : GameTest
         RalriRen.Profile tk = Object.FindObjectOfType<RalriRen.Profile>();
         Assert.Equal("Player", Get<tk2dTextMesh>(tk, "playerName").text);
         Assert.Equal("450/600", Get<tk2dTextMesh>(tk, "exp").text);
+        Assert.Equal(new System.DateTime(2020, 3, 1).ToShortDateString(), Get<tk2dTextMesh>(tk, "playerSince").text);
         // tabs
         ProfileButton tab = Go("tab").AddComponent<ProfileButton>();
         tab.profilePage = ProfilePage.Achievement;
@@ -103,6 +104,7 @@ public class ProfileTests : GameTest
         Object.FindObjectsOfType<LeaderboardOpenPopup>().First(o => o.frame.user_id == "2").Click();
         Assert.True(Until(() => IsOpen(WindowType.ProfileRoot) && Page != null && Text("expa") != "", 5));
         Assert.Equal("Ann", Get<InputField>(Page, "userName").text);
+        Assert.Equal(new System.DateTime(2019, 6, 15).ToShortDateString(), Get<tk2dTextMesh>(Object.FindObjectOfType<RalriRen.Profile>(), "playerSince").text);
         Assert.False(Get<InputField>(Page, "userName").interactable);
         Assert.True(Get<OpenChipsShop>(Page, "openGiftShopButton").gameObject.activeSelf);
         Assert.False(Page.openBuyChips.activeSelf);
@@ -164,7 +166,7 @@ public class ProfileTests : GameTest
         Assert.Equal(new[] { 0, 1, 4 }, Enumerable.Range(0, 10).Where(i => frames[i].photo.color == Color.green));
         page.RightClick();
         EngineHost.RunFrames(15);
-        Assert.Equal(3, frames.Count(f => f.gameObject.activeSelf));
+        Assert.Equal(new[] { "Straight Flush", "Royal", "Sit&Go Champion" }, frames.Where(f => f.gameObject.activeSelf).Select(f => f.my_name.text));
         page.RightClick();
         EngineHost.RunFrames(15);
         Assert.Equal(3, frames.Count(f => f.gameObject.activeSelf));

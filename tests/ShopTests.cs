@@ -105,8 +105,6 @@ public class ShopTests : GameTest
             Set(shop, "chipsFrames", Enumerable.Range(0, 4).Select(i => Pack(r.transform)).ToList());
             Set(shop, "spetialChips", Pack(r.transform));
         });
-        StoreTestHooks.Prices["chips_10k"] = "$0.99";
-        StoreTestHooks.Prices["chips_150k"] = "$9.99";
         StartGame();
         Go("openProfile").AddComponent<OpenProfile>().Click();
         Assert.True(Until(() => Profile_Page.Instance != null, 5));
@@ -121,7 +119,7 @@ public class ShopTests : GameTest
         Assert.True(Until(() => most.gameObject.activeSelf, 5));
         Assert.Equal(new[] { "10,000 Chips", "60,000 Chips", "400,000 Chips", "1,000,000 Chips" }, packs.Select(p => p.chipsName.text));
         Assert.Equal("150,000 Chips", most.chipsName.text);
-        Assert.Equal("$0.99", packs[0].cost.text);
+        Assert.Equal(new[] { "$0.99", "$4.99", "$19.99", "$49.99" }, packs.Select(p => p.cost.text));
         Assert.Equal("$9.99", most.cost.text);
         decimal balance = Server.User(1).balance;
         most.buttonBuy.Click();

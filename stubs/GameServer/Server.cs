@@ -22,15 +22,15 @@ namespace GameServer
 
     public class UserRec
     {
-        public int id, level = 1, xp, vip, daysInRow, volume = 100;
-        public string name, deviceId, photo, country, email = "", facebookId = "", club, authToken, roomId, lastDaily, chipsDay;
+        public int id, level = 1, xp, vip, daysInRow, volume = 100, age;
+        public string name, deviceId, photo, country, email = "", facebookId = "", club, authToken, roomId, lastDaily, chipsDay, gender;
         public decimal balance, max_amount, sentToday, receivedToday;
         public bool online;
         public List<int> buddies = new List<int>(), requests = new List<int>(), achievements = new List<int>();
         public Dictionary<string, decimal> stats = new Dictionary<string, decimal>();
         public Dictionary<string, int> combos = new Dictionary<string, int>();
         public List<GiftRec> gifts = new List<GiftRec>();
-        public long lastTimeBonus;
+        public long lastTimeBonus, createTime;
         public DateTime lastPoll;
         public bool Online => online || (DateTime.UtcNow - lastPoll).TotalSeconds < 15;
     }
@@ -275,23 +275,23 @@ namespace GameServer
 
         object Info(UserRec u) => new
         {
-            id = u.id, name = u.name, photo = u.photo, age = 30, gender = "male", level = u.level, experience = u.xp, balance = u.balance,
-            max_amount = Math.Max(u.max_amount, u.balance), createTime = 1577836800, facebookId = u.facebookId, country = u.country ?? (string)Seed["newUser"]["country"],
+            id = u.id, name = u.name, photo = u.photo, age = u.age, gender = u.gender, level = u.level, experience = u.xp, balance = u.balance,
+            max_amount = Math.Max(u.max_amount, u.balance), createTime = u.createTime, facebookId = u.facebookId, country = u.country ?? (string)Seed["newUser"]["country"],
             vip = u.vip, buddies = u.buddies.Count.ToString()
         };
 
         object AchievementData(JObject a, bool dir) => new Dictionary<string, object>
         {
             ["id"] = (int)a["id"], ["level_id"] = dir ? (object)"1" : 1, ["name"] = (string)a["name"], ["description"] = (string)a["description"],
-            ["type"] = "MP_POKER", ["field"] = (string)a["field"], ["amount"] = (decimal)a["amount"], ["reward"] = "1000", ["xp"] = "50",
-            ["bonus"] = dir ? (object)1000m : "1000", ["vip_xp"] = "75", ["vip_bonus"] = "1500", ["pic"] = "ach" + a["id"] + ".png"
+            ["type"] = (string)a["game"], ["field"] = (string)a["field"], ["amount"] = (decimal)a["amount"], ["reward"] = (string)a["reward"], ["xp"] = "50",
+            ["bonus"] = dir ? (object)(decimal)a["reward"] : (string)a["reward"], ["vip_xp"] = "75", ["vip_bonus"] = "1500", ["pic"] = "ach" + a["id"] + ".png"
         };
 
         JObject DirAchievement(JObject a, UserRec u)
         {
             var j = JObject.FromObject(AchievementData(a, true));
             var own = u.achievements.Contains((int)a["id"]) ? "1" : "0";
-            j["cards"] = ""; j["game"] = "MP_POKER"; j["section"] = 1; j["repeat"] = "0"; j["done"] = own; j["collected"] = own;
+            j["cards"] = ""; j["game"] = a["game"]; j["section"] = a["section"]; j["repeat"] = "0"; j["done"] = own; j["collected"] = own;
             return j;
         }
 
@@ -305,10 +305,10 @@ namespace GameServer
             if (u == null)
             {
                 int id = Users.Max(x => x.id) + 1;
-                u = new UserRec { id = id, name = "Guest" + id, deviceId = device, balance = Cfg("newUser", "balance"), country = (string)Seed["newUser"]["country"], photo = Photo(id) };
+                u = new UserRec { id = id, name = "Guest" + id, deviceId = device, balance = Cfg("newUser", "balance"), country = (string)Seed["newUser"]["country"], photo = Photo(id), createTime = Now };
                 Users.Add(u);
             }
-            u.authToken = Guid.NewGuid().ToString("N");
+            u.authToken = u.authToken ?? Guid.NewGuid().ToString("N");
             u.lastPoll = DateTime.UtcNow;
             int.TryParse(Get(f, "serverId"), out var server);
             return new { userId = u.id, authToken = u.authToken, serverLogin = "user" + u.id, serverPass = "", serverId = server == 0 ? 1 : server };
@@ -740,7 +740,7 @@ namespace GameServer
             {
                 [key] = JArray.FromObject(pageList.Select(x => new
                 {
-                    id = x.id, facebook = x.facebookId, name = x.name, login = "user" + x.id, photo = x.photo, country = x.country, level = x.level.ToString(), balance = x.balance,
+                    id = x.id, facebook = string.IsNullOrEmpty(x.facebookId) ? "0" : "1", name = x.name, login = "user" + x.id, photo = x.photo, country = x.country, level = x.level.ToString(), balance = x.balance,
                     experience = x.xp.ToString(), rank = (sorted.IndexOf(x) + 1).ToString(), before = (sorted.IndexOf(x) + 1).ToString()
                 }))
             };

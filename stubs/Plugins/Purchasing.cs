@@ -4,7 +4,7 @@
 //   builder.AddProduct("id", ProductType.Consumable);
 //   UnityPurchasing.Initialize(listener, builder);   // calls listener.OnInitialized(controller, extensions) at once
 //   controller.products.WithID("id")                 // null for an id that was not added
-//       .metadata.localizedPriceString               // "" unless a test sets StoreTestHooks.Prices["id"]
+//       .metadata.localizedPriceString               // the store's price from prices.json beside it, e.g. "$4.99"
 //   controller.InitiatePurchase("id")                // at once: listener.OnPurchaseFailed(product, PaymentDeclined)
 // Every purchase ends unpaid, unless a test's own code sets StoreTestHooks.NextPurchasePaid (the program never
 // does); then that one purchase goes to listener.ProcessPurchase. An unknown id fails with ProductUnavailable.
@@ -22,16 +22,17 @@ namespace UnityEngine.Purchasing
     /// <summary>Test hooks only: nothing in the program sets these.</summary>
     public static class StoreTestHooks
     {
-        static StoreTestHooks() { EngineHost.OnReset += () => { NextPurchasePaid = false; Prices.Clear(); }; }
+        static StoreTestHooks() { EngineHost.OnReset += () => NextPurchasePaid = false; }
         public static bool NextPurchasePaid;
-        public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
     }
 
     public class ProductMetadata
     {
+        static readonly Dictionary<string, string> Prices = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(
+            System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "prices.json")));
         readonly string id;
         internal ProductMetadata(string id) { this.id = id; }
-        public string localizedPriceString => StoreTestHooks.Prices.TryGetValue(id, out var p) ? p : "";
+        public string localizedPriceString => Prices.TryGetValue(id, out var p) ? p : "";
     }
     public class ProductDefinition
     {
