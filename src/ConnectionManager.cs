@@ -193,7 +193,9 @@ public class ConnectionManager : MonoBehaviour
         User user = reply.ToObject<User>();
         Singleton<DirectoryHolder>.Instance.user = user;
 
-        string[] actions = { "getUserData", "getUserInfo", "getAchievements", "getRooms" };
+        // The user info comes first: the user data collects the day's bonus, whose chips are added
+        // here and whose level and xp DailyBonus takes over.
+        string[] actions = { "getUserInfo", "getUserData", "getAchievements", "getRooms" };
         foreach (string action in actions)
         {
             yield return StartCoroutine(Call(action, Form(), text => reply = Parse(text), () => failed = true));
@@ -205,7 +207,12 @@ public class ConnectionManager : MonoBehaviour
             switch (action)
             {
                 case "getUserData":
-                    Singleton<DirectoryHolder>.Instance.userData = reply.ToObject<UseData>();
+                    UseData data = reply.ToObject<UseData>();
+                    Singleton<DirectoryHolder>.Instance.userData = data;
+                    if (data.bonuses != null && data.bonuses.daily_bonus != null && data.bonuses.daily_bonus.collected != null)
+                    {
+                        Provider.Instance.EventManager.UpdateBallance(Singleton<PlayerHolder>.Instance.Balance + data.bonuses.daily_bonus.collected.amount);
+                    }
                     break;
                 case "getUserInfo":
                     Singleton<PlayerHolder>.Instance.userInfo = reply.ToObject<UserInfo>();
@@ -371,12 +378,16 @@ public class ConnectionManager : MonoBehaviour
             case "jackpot_winner":
                 {
                     List<string> msg = new List<string> { ev.Value<string>("name"), ev.Value<string>("combination"), ev.Value<string>("amount"), ev.Value<string>("photo") };
-                    if (ev["cards"] is JArray)
+                    // Card sprites come from the room's deck, so outside a room no card names are passed.
+                    if (ev["cards"] is JArray && RoomGameManager.Instance != null)
                     {
                         msg.AddRange(ev["cards"].ToObject<string[]>());
                     }
                     Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.JackpotWinner, WindowState.Null, msg.ToArray());
                 }
+                break;
+            case "xp":
+                holder.UpdateLevel(new GetXP(ev.Value<int>("level"), ev.Value<int>("xp")));
                 break;
             case "sng_winner":
                 {

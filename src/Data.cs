@@ -797,6 +797,7 @@ public class ClubLeaderboard
     public class Club
     {
         public int id;
+        public string facebook;
         public string name;
         public string login;
         public string photo;

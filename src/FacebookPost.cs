@@ -153,6 +153,13 @@ public class FacebookPost : MonoBehaviour
 
 	public void InviteToApp()
 	{
+		// Facebook is initialized first; after init this method runs again from the top, so the
+		// once-a-day mark is checked and set only once Facebook can send the invite.
+		if(!FB.IsInitialized)
+		{
+		FB.Init(InviteToApp, OnHideUnity, null);
+		return;
+		}
 		// The whole invite is skipped while the anti-spam gate is closed.
 		if(Provider.Instance.AntiSpamManager.InviteIsAvailable())
 		{
@@ -210,11 +217,6 @@ public class FacebookPost : MonoBehaviour
 		{
 		FB.Mobile.AppInvite(new Uri(url), new Uri(invitePath), Callback);
 		}
-		}
-		else
-		{
-		// After init this method runs again from the top, including the anti-spam check.
-		FB.Init(InviteToApp, OnHideUnity, null);
 		}
 		}
 		}

@@ -67,6 +67,7 @@ public class LeaderboardFrame : MonoBehaviour {
     #endregion
 
     public void EnableBragButton(bool enable) {
+        bragButton.SetActive(enable);
     }
 
     /// <summary>

@@ -313,6 +313,17 @@ public class LeaderboardPage : MonoBehaviour {
 				StartCoroutine(Singleton<DataLoadManager>.Instance.LoadPhoto(leaderboard.frame[i].photo, frame[i].photo, null));
 				frame[i].playerPhoto = leaderboard.frame[i].photo;
                 frame[i].ChangeState(LeaderboardFrame.State.ClubTop);
+                frame[i].EnableBragButton(true);
+
+                if(leaderboard.frame[i].id == Singleton<PlayerHolder>.Instance.userInfo.id)
+                { 
+                    frame[i].DeactivateBragSendGift(false);
+                }
+                else
+                { 
+                    frame[i].DeactivateBragSendGift(true);
+                    frame[i].DeactivetaBrag(leaderboard.frame[i].facebook == "1");
+                }
 			}else{
 				frame[i].gameObject.SetActive(false);	
 			}

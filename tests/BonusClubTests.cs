@@ -56,6 +56,17 @@ public class BonusClubTests : GameTest
     }
 
     [Fact]
+    public void DailyBonusXpCrossingTheNextLevelShowsTheLevelUp()
+    {
+        Window(WindowType.LevelUp, root => Set(root.AddComponent<LevelUpPopUp>(), "text", Add<Text>("text", root.transform)));
+        StartGame("device-dana-0005");
+        Bonus();
+        EngineHost.RunFrames(2);
+        Assert.True(IsOpen(WindowType.LevelUp));
+        Assert.Equal((3, 255, 3), (Player.userInfo.level, Player.userInfo.xp, Server.User(5).level));
+    }
+
+    [Fact]
     public void JackpotIsShownAndAWinnerOpensWithCardsAndShares()
     {
         Window(WindowType.JackpotWinner, r =>
@@ -68,7 +79,6 @@ public class BonusClubTests : GameTest
             w.photo = Go("photo", r.transform);
             Set(w, "shareButton", Add<FbPostButton>("share", r.transform));
         });
-        Scenes[1] = () => Go("table").AddComponent<RoomGameManager>().placesGame = new PlaceGame[0];
         StartGame();
         JackpotViewer viewer = Go("jackpot", null, false).AddComponent<JackpotViewer>();
         viewer.jackpotValue = Add<Text>("value", viewer.transform);
@@ -79,9 +89,10 @@ public class BonusClubTests : GameTest
         Server.PostEvent(1, "{\"type\":\"jackpot_winner\",\"name\":\"Ann\",\"combination\":\"Royal Flush\",\"amount\":\"1250000\",\"photo\":\"" + Server.User(2).photo + "\",\"cards\":[\"ACE_HEARTS\",\"KING_HEARTS\"]}");
         Assert.True(Until(() => IsOpen(WindowType.JackpotWinner), 5));
         JackpotWinner winner = Object.FindObjectOfType<JackpotWinner>();
+        // in the lobby, without the room's deck: no cards
         Assert.Equal(new[] { "Ann", "Royal Flush", "1250000 Chips" }, new[] { winner.playerName.text, winner.combination.text, winner.chips.text });
-        Assert.True(winner.cards.All(c => c.gameObject.activeSelf));
-        Assert.Same(SingletonCustom<RoomGameManager>.Instance.GetCard("KING_HEARTS").GetComponent<SpriteRenderer>().sprite, winner.cards[1].sprite);
+        Assert.All(winner.cards, c => Assert.Null(c.sprite));
+        Assert.NotNull(Get<string[]>(winner, "_msg"));
         FbPostButton share = winner.GetComponentInChildren<FbPostButton>();
         Assert.Equal("Ann", share.userName);
         share.Click();

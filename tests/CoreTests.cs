@@ -72,13 +72,18 @@ public class CoreTests : GameTest
         Assert.Equal(decimal.Truncate(Player.userInfo.balance).ToString(), frame.balance.text);
         Assert.True(Until(() => frame.photo.GetComponent<SpriteRenderer>().sprite != null), "photo shown");
 
-        Player.UpdateLevel(new GetXP(4, 10));
+        // an xp event with a new level
+        int levelUps = 0, xp = Player.userInfo.xp;
+        Player.OnLevelUp += (s, e) => levelUps++;
+        Server.PostEvent(1, "{\"type\":\"xp\",\"level\":4,\"xp\":10}");
+        Assert.True(Until(() => IsOpen(WindowType.LevelUp), 5));
         Assert.Contains("level 4</color>", GameObject.Find("LevelUp").GetComponentInChildren<Text>().text);
+        Assert.Equal((4, xp + 10, 1), (Player.userInfo.level, Player.userInfo.xp, levelUps));
         Popups.ClosePopup();
         // A level reached in a room waits for the lobby.
         Provider.Instance.ApplicationManager.state = ApplicationState.Room;
-        Player.UpdateLevel(new GetXP(5, 10));
-        EngineHost.RunFrame();
+        Server.PostEvent(1, "{\"type\":\"xp\",\"level\":5,\"xp\":10}");
+        Assert.True(Until(() => Player.userInfo.level == 5, 5));
         Assert.False(IsOpen(WindowType.LevelUp));
         SceneManager.LoadScene(1);
         Assert.True(IsOpen(WindowType.LevelUp));
@@ -237,10 +242,10 @@ public class CoreTests : GameTest
         InviteToApp invite = Go("Invite").AddComponent<InviteToApp>();
         invite.Click();
         Assert.True(IsOpen(WindowType.ConnectToFacebookPopup), "a guest is asked to connect");
+        // Facebook not yet initialized: it is, and the day's first invite goes
         PlayerPrefs.SetInt("LoginType", 1);
-        FB.Init();
         invite.Click();
-        Assert.True(PlayerPrefs.HasKey("timespam"));
+        Assert.True(FB.IsInitialized && PlayerPrefs.HasKey("timespam"));
         Assert.False(IsOpen(WindowType.ViewMessage));
         invite.Click();
         Assert.Equal("SORRY, INVITE ALREADY HAS BEEN SENT PLEASE TRY AGAIN IN 24HRS", WindowText(WindowType.ViewMessage));

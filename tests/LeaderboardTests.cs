@@ -132,9 +132,11 @@ public class LeaderboardTests : GameTest
         Provider.Instance.ApplicationManager.SendLeaderBoard(true);
         Assert.True(Until(() => Names<LeaderboardPage>() == "Ann,Bob,Player", 5), "friends: " + Names<LeaderboardPage>());
         Assert.Equal(Color.green, Tab(TabLeaderbordName.Friends).title.color);
-        LeaderboardFrame own = Center<LeaderboardPage>().GetComponentsInChildren<LeaderboardFrame>().First(f => f.user_id == "1");
-        Assert.False(own.bragImage.interactable || own.sendGiftImage.interactable);
+        LeaderboardFrame RowOf(string id) => Center<LeaderboardPage>().GetComponentsInChildren<LeaderboardFrame>().First(f => f.user_id == id);
+        Assert.False(RowOf("1").bragImage.interactable || RowOf("1").sendGiftImage.interactable);
+        Assert.True(RowOf("1").bragButton.activeSelf);
         ShowTab<LeaderboardPage>(TabLeaderbordName.World, "Eve,Ann,Bob");
+        Assert.False(RowOf("2").bragButton.activeSelf);
         Assert.NotEqual(Color.green, Tab(TabLeaderbordName.Friends).title.color);
         Slide(true);
         Assert.Equal("Player,Carl,Dana", Names<LeaderboardPage>());
@@ -142,7 +144,12 @@ public class LeaderboardTests : GameTest
         Slide(false);
         Assert.Equal("Eve,Ann,Bob", Names<LeaderboardPage>());
         ShowTab<LeaderboardPage>(TabLeaderbordName.Country, "Eve,Player,Carl");
+        // the club's own row (Carl's on the country tab) can neither send nor brag; brag follows Facebook
         ShowTab<LeaderboardPage>(TabLeaderbordName.Club, "Ann,Bob,Player");
+        Assert.True(RowOf("1").bragButton.activeSelf);
+        Assert.False(RowOf("1").bragImage.interactable || RowOf("1").sendGiftImage.interactable);
+        Assert.True(RowOf("2").bragImage.interactable && RowOf("2").sendGiftImage.interactable);
+        Assert.False(RowOf("3").bragImage.interactable);
         ShowTab<LeaderboardPage>(TabLeaderbordName.AllBuddies, "Ann,Bob");
         ShowTab<LeaderboardPage>(TabLeaderbordName.Online, "Ann");
         Provider.Instance.ApplicationManager.SendLeaderBoard(false);

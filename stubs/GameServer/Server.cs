@@ -2,7 +2,8 @@
 // memory seeded from seed.json. POST /<action> with form fields (userId, authToken, then the action's
 // own) answers JSON with the field names of src/Data.cs; a failure is {"success":false,"cause":"..."}.
 // Events are queued per user and polled (getEvents); GET /img/... gives one blank PNG. It deals no cards:
-// a host posts game events (jackpot, Sit&Go winners, room messages) with PostEvent or /postEvent.
+// a host posts game events (jackpot, Sit&Go winners, xp with a level, room messages) with PostEvent or
+// /postEvent.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -326,6 +327,8 @@ namespace GameServer
                 int xp = (int)Cfg("dailyBonus", "xp");
                 bool first = u.lastDaily == null && u.daysInRow == 0;
                 u.daysInRow = index; u.lastDaily = Today; u.balance += total; u.xp += xp;
+                var levels = Seed["levels"].ToObject<int[]>();
+                while (u.level < levels.Length && u.xp >= levels[u.level]) u.level++;
                 daily = new
                 {
                     ready = false,
