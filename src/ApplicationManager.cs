@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The start of the application and its scene state: subscribes the push messages, loads the
-/// configuration, logs in as a guest and loads the Lobby scene. Also the loaders, the leaderboard
+/// The start of the application and its scene state: subscribes the push messages, logs in as a
+/// guest and loads the Lobby scene. Also the loaders, the leaderboard
 /// popup, the reconnect and the cameras that the scripts use.
 /// </summary>
 public class ApplicationManager : MonoBehaviour
@@ -19,21 +19,16 @@ public class ApplicationManager : MonoBehaviour
     /// <summary>The feed file's entries whose key contains "number" (FacebookPost fills it).</summary>
     public Dictionary<string, string> convertDataList = new Dictionary<string, string>();
 
-    private Camera popupsCamera;
-    private Camera sceneCamera;
-
-    /// <summary>Camera of the popup windows; the scene's main camera unless the host sets one.</summary>
+    /// <summary>Camera of the popup windows: the scene's main camera.</summary>
     public Camera PopupsCamera
     {
-        get { return popupsCamera != null ? popupsCamera : Camera.main; }
-        set { popupsCamera = value; }
+        get { return Camera.main; }
     }
 
-    /// <summary>Camera of the current scene; the scene's main camera unless the host sets one.</summary>
+    /// <summary>Camera of the current scene: its main camera.</summary>
     public Camera SceneCamera
     {
-        get { return sceneCamera != null ? sceneCamera : Camera.main; }
-        set { sceneCamera = value; }
+        get { return Camera.main; }
     }
 
     private void Awake()
@@ -54,8 +49,8 @@ public class ApplicationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The start: push messages, configuration, guest login (ConnectionManager fills DirectoryHolder
-    /// and PlayerHolder), then the Lobby scene. Runs again whenever the StartGame scene is loaded
+    /// The start: push messages, guest login on the configuration's server (ConnectionManager fills
+    /// DirectoryHolder and PlayerHolder), then the Lobby scene. Runs again whenever the StartGame scene is loaded
     /// anew (reload, logout), which is why the handlers are removed before they are added.
     /// </summary>
     public void StartApplication()
@@ -65,7 +60,6 @@ public class ApplicationManager : MonoBehaviour
         FirebaseMessaging.TokenReceived += OnTokenReceived;
         FirebaseMessaging.MessageReceived -= OnMessageReceived;
         FirebaseMessaging.MessageReceived += OnMessageReceived;
-        Singleton<ConfigurationData>.Instance.Load();
         Provider.Instance.ConnectionManager.Login(success =>
         {
             if (success)
@@ -106,8 +100,8 @@ public class ApplicationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Logs in on the given server, then rejoins the named room, or shows that server's lobby when
-    /// no room is named. A failed login leaves the ConnectionError popup of ConnectionManager.
+    /// Logs in on the given server and shows its lobby; the callers name no room to rejoin. A failed
+    /// login leaves the ConnectionError popup of ConnectionManager.
     /// </summary>
     public void ReconnectToServer(int serverId, string roomId)
     {
@@ -116,33 +110,11 @@ public class ApplicationManager : MonoBehaviour
         Provider.Instance.ConnectionManager.Login(success =>
         {
             SendLoader(false);
-            if (!success)
-            {
-                return;
-            }
-            if (!string.IsNullOrEmpty(roomId))
-            {
-                Provider.Instance.ConnectionManager.GetJoinRoom(roomId, string.Empty, GetRoomType(roomId));
-            }
-            else
+            if (success)
             {
                 LoadLobby();
             }
         });
-    }
-
-    private string GetRoomType(string roomId)
-    {
-        CurrentRooms rooms = Singleton<DirectoryHolder>.Instance.rooms;
-        if (rooms != null && rooms.rooms != null)
-        {
-            PocketRoom room = rooms.rooms.Find(r => r.roomId == roomId);
-            if (room != null && !string.IsNullOrEmpty(room.gameType))
-            {
-                return room.gameType;
-            }
-        }
-        return "poker";
     }
 
     /// <summary>Opens (true) or closes (false) the Leaderboard popup.</summary>

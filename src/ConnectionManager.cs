@@ -713,8 +713,7 @@ public class ConnectionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Asks the server to verify a purchase receipt (the stand-in has no billing service, so it never
-    /// verifies one).
+    /// Asks the server to verify a purchase receipt; a verified one brings the new balance.
     /// </summary>
     public void VerifyPayment(string code, string receipt, string receiverId)
     {

@@ -1,4 +1,4 @@
-/// <summary>Types of the room messages (MessageData.message); SitOutCheckBox knows it as MessageType.</summary>
+/// <summary>Types of the room messages (MessageData.message), such as the hello that SitOutCheckBox waits for.</summary>
 public enum IncommingMessage
 {
     hello

@@ -1,15 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// The buy-in column header: tells which buy-in of a room the column stands for, minimum or
-/// maximum, so the buy-in sort compares that one.
+/// The buy-in column header: the buy-in sort compares the rooms' minimum buy-in.
 /// </summary>
 public class InitBuyIn : MonoBehaviour
 {
-	public bool maxBuyIn;
-
 	public decimal BuyIn (PocketRoom room)
 	{
-		return maxBuyIn ? room.maxBuyIn : room.minBuyIn;
+		return room.minBuyIn;
 	}
 }

@@ -23,12 +23,7 @@ public class PopupViewManager : Singleton<PopupViewManager>
     {
         if (instance != null && instance != this)
         {
-            // A later scene's copy hands on the prefabs that the kept one lacks.
-            foreach (PopupPrefab entry in prefabs)
-            {
-                if (instance.prefabs.Find(p => p.type == entry.type) == null)
-                    instance.prefabs.Add(entry);
-            }
+            // The StartGame scene loaded anew: the kept manager stays.
             Destroy(gameObject);
             return;
         }

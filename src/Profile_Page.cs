@@ -447,9 +447,10 @@ public class Profile_Page : MonoBehaviour {
         {
             case Button.SendGift:
             {
-                // The gift shop targets the displayed profile, not the local player.
+                // The chips and gift shops target the displayed profile, not the local player.
                 openGiftShopButton.playerId = Singleton<PlayerHolder>.Instance.userProfile.info.id.ToString();
                 openGiftShopButton.playerName = Singleton<PlayerHolder>.Instance.userProfile.info.name;
+                buttonBlock.GetComponentInChildren<OpenGiftShopButton>(true).playerId = Singleton<PlayerHolder>.Instance.userProfile.info.id.ToString();
             }
                 break;
             case Button.Invite:

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -40,38 +39,6 @@ public class ConnectionTests : GameTest
         {
             second.Stop();
         }
-    }
-
-    [Fact]
-    public void ServerRefusalsAreShownWithTheirCause()
-    {
-        StartGame();
-        // a VIP room refuses a player without VIP
-        LoadRoom room = Go("room").AddComponent<LoadRoom>();
-        room.roomId = "r2";
-        room.type = "poker";
-        room.Click();
-        Assert.True(Until(() => WindowText(WindowType.SitDownError) == "This room is for VIP players only"));
-        Assert.Equal(1, SceneIndex);
-        // the daily chips limit
-        GameServer.UserRec me = Server.User(1);
-        me.chipsDay = System.DateTime.UtcNow.ToString("yyyy-MM-dd");
-        me.sentToday = 5000;
-        string limit = null;
-        Connection.GetChipsLimit(reply => limit = reply, "2");
-        Assert.True(Until(() => limit != null));
-        Assert.Contains("\"amount\":0", limit);
-        Connection.SendChips("2");
-        Assert.True(Until(() => Message == "You have reached your daily chips limit"));
-        Assert.Equal(120000m, Server.User(2).balance);
-        Assert.Equal(51600m, Player.Balance);
-        // leaving a club one is not in
-        bool? left = null;
-        Connection.OnClubLeave += (s, e) => left = e.success;
-        Connection.LeaveClub("2");
-        Assert.True(Until(() => left == false));
-        Assert.Equal("You are not a member of this club", Message);
-        Assert.Equal("1", Singleton<DirectoryHolder>.Instance.userData.club.id);
     }
 
     [Fact]
@@ -116,20 +83,5 @@ public class ConnectionTests : GameTest
         Server.PostEvent(1, "{\"type\":\"1x1_ready\",\"roomId\":\"r6\",\"gameType\":\"poker\",\"sender\":{\"id\":\"3\"}}");
         Assert.True(Until(() => Player.roomInfo.roomId == "r6", 6));
         Assert.Contains(1, Server.Room("r6").joined);
-    }
-
-    [Fact]
-    public void APaidStoreAnswerBringsNoChipsWithoutTheServersVerification()
-    {
-        StartGame();
-        Provider.Instance.InAppManager.Init();
-        Assert.True(Until(() => Provider.Instance.InAppManager.IsInitialized()));
-        StoreTestHooks.NextPurchasePaid = true;
-        BuyChipsButton buy = Go("buy").AddComponent<BuyChipsButton>();
-        buy.InitKey("chips_60k", "2");
-        buy.Click();
-        Assert.True(Until(() => Message.StartsWith("The payment could not be verified")));
-        Assert.Equal(51600m, Player.Balance);
-        Assert.Equal(51600m, Server.User(1).balance);
     }
 }

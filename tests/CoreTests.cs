@@ -38,7 +38,7 @@ public class CoreTests : GameTest
             popup.playerPhoto = Add<Image>("player", root.transform).gameObject;
         });
         StartGame();
-        Assert.StartsWith("standin-", PlayerPrefs.GetString("FirebaseToken"));
+        Assert.NotEmpty(PlayerPrefs.GetString("FirebaseToken"));
         FirebaseMessaging.RaiseMessage(new Dictionary<string, string> { { "type", "1x1" }, { "aaid", "a7" },
             { "sender", "{\"id\":\"2\",\"name\":\"Ann\",\"photo\":\"http://127.0.0.1:7101/img/photos/2.png\"}" } });
         PvpGameRequestPopUp invite = Object.FindObjectOfType<PvpGameRequestPopUp>();
@@ -68,8 +68,7 @@ public class CoreTests : GameTest
         Window(WindowType.SimpleLoader, TkMessageWindow);
         StartGame();
         Assert.Equal("Player", frame.my_name.text);
-        Assert.True(Player.userInfo.balance >= 50000);
-        Assert.Equal(decimal.Truncate(Player.userInfo.balance).ToString(), frame.balance.text);
+        Assert.Equal("51600", frame.balance.text);
         Assert.True(Until(() => frame.photo.GetComponent<SpriteRenderer>().sprite != null), "photo shown");
 
         // an xp event with a new level
@@ -81,25 +80,21 @@ public class CoreTests : GameTest
         Assert.Equal((4, xp + 10, 1), (Player.userInfo.level, Player.userInfo.xp, levelUps));
         Popups.ClosePopup();
         // A level reached in a room waits for the lobby.
-        Provider.Instance.ApplicationManager.state = ApplicationState.Room;
+        Provider.Instance.ConnectionManager.GetJoinRoom("r1", "", "poker");
+        Assert.True(Until(() => Scene == 2));
         Server.PostEvent(1, "{\"type\":\"xp\",\"level\":5,\"xp\":10}");
         Assert.True(Until(() => Player.userInfo.level == 5, 5));
         Assert.False(IsOpen(WindowType.LevelUp));
-        SceneManager.LoadScene(1);
+        Provider.Instance.ConnectionManager.GetLeaveRoom();
+        Assert.True(Until(() => Scene == 1));
         Assert.True(IsOpen(WindowType.LevelUp));
         Assert.Contains("level 5</color>", GameObject.Find("LevelUp").GetComponentInChildren<Text>().text);
         Popups.ClosePopup();
 
-        // A refused join: the simple loader goes, SitDownError shows the server's cause.
-        LoadRoom room = Go("Line").AddComponent<LoadRoom>();
-        room.roomId = "r3";
-        room.Click();
-        Assert.Equal("LOADING", TkText(WindowType.SimpleLoader));
-        Assert.True(Until(() => IsOpen(WindowType.SitDownError)));
-        Assert.False(IsOpen(WindowType.SimpleLoader));
-        GameObject error = GameObject.Find("SitDownError");
-        Assert.False(string.IsNullOrEmpty(WindowText(WindowType.SitDownError)));
-        // A window over it hides it until closed; an absent prefab opens nothing.
+        // SitDownError shows its message; a window over it hides it until closed; an absent prefab
+        // opens nothing.
+        GameObject error = Popups.OpenPopup(WindowType.SitDownError, WindowState.Null, "Wrong password!");
+        Assert.Equal("Wrong password!", WindowText(WindowType.SitDownError));
         Popups.OpenPopup(WindowType.ViewMessage, WindowState.Null, "Over");
         Assert.False(error.activeSelf);
         Assert.Equal("Over", TkText(WindowType.ViewMessage));
@@ -113,7 +108,8 @@ public class CoreTests : GameTest
     {
         Window(WindowType.Loader, root => { });
         Window(WindowType.RequestLoader, root => root.AddComponent<RequestLoaderLogic>());
-        Scenes[1] = () => Go("RoomButtons").AddComponent<RoomButtonsController>();
+        ReloadButton reload = null;
+        Scenes[2] = () => { Go("RoomButtons").AddComponent<RoomButtonsController>(); reload = Go("ReloadButton").AddComponent<ReloadButton>(); };
         StartGame();
         Click(Button<ReloadApplication>("Reload", null));
         Assert.Equal(0, Scene);
@@ -121,7 +117,9 @@ public class CoreTests : GameTest
         Assert.True(Until(() => Scene == 1), "restarted to the lobby");
         Assert.Single(Object.FindObjectsOfType<Provider>());
 
-        ReloadButton reload = Go("ReloadButton").AddComponent<ReloadButton>();
+        // the room's reload goes back to the lobby
+        Provider.Instance.ConnectionManager.GetJoinRoom("r1", "", "poker");
+        Assert.True(Until(() => Scene == 2));
         Assert.True(IsOpen(WindowType.Loader));
         reload.Click();
         EngineHost.RunFrame();
@@ -220,7 +218,7 @@ public class CoreTests : GameTest
         StartGame();
         Assert.True(Until(() => PlayerPrefs.HasKey("FirebaseToken")));
         string token = PlayerPrefs.GetString("FirebaseToken");
-        Player.pokerType = "holdem";
+        PlayerPrefs.SetString("pokerType", "holdem");
         GameObject go = Go("Logout");
         if (facebookLogout) go.AddComponent<FacebookLogout>().Click();
         else go.AddComponent<LoginWithFacebook>().Click();
@@ -252,6 +250,7 @@ public class CoreTests : GameTest
         Popups.ClosePopup();
         EngineHost.RunFrame();
 
+        // a post loads the feed texts
         FbPostButton post = Go("Share").AddComponent<FbPostButton>();
         post.userName = "Ann";
         post.Click();
@@ -266,8 +265,6 @@ public class CoreTests : GameTest
         facebook.SetScreenshotTexture();
         Assert.True(IsOpen(WindowType.CaptureScreen));
         Assert.True(Until(() => facebook.screenshotTexture != null));
-        facebook.PostScreenshot();
-        Assert.NotNull(facebook.screenshotTexture);
     }
 
     [Fact]

@@ -292,9 +292,9 @@ public class LobbyTests : GameTest
         EngineHost.RunFrames(2);
         Assert.Equal("Second", servers.servers.captionText.text);
         before = rooms;
-        Provider.Instance.ApplicationManager.reconnectServerId = 1;
+        // the Reconnect popup logs in again to the chosen server
         Go("Reconnect").AddComponent<Reconnect>().Click();
-        Assert.True(Until(() => rooms != before && Singleton<DirectoryHolder>.Instance.user?.serverId == 1));
+        Assert.True(Until(() => rooms != before && Singleton<DirectoryHolder>.Instance.user?.serverId == 2));
     }
 
     [Fact]

@@ -43,6 +43,7 @@ public class ProfileTests : GameTest
         Button<InviteBuddyButton>("invite", p.buttonBlock);
         Button<DeleteBuddy>("delete", p.buttonBlock);
         Button<PvpRequestButton>("pvp", p.buttonBlock);
+        Button<OpenGiftShopButton>("gift", p.buttonBlock);
         RalriRen.Profile tk = Go("tkProfile", root.transform).AddComponent<RalriRen.Profile>();
         foreach (string n in new[] { "playerName", "playerSince", "maxGain", "maxChips", "level", "buddies", "country", "chips", "exp" })
             Set(tk, n, Add<tk2dTextMesh>(n, tk.transform));
@@ -52,6 +53,13 @@ public class ProfileTests : GameTest
     }
 
     static Profile_Page Page => Profile_Page.Instance;
+
+    /// <summary>Opens another player's profile as a leaderboard row does, and waits until it is filled.</summary>
+    internal static void OpenProfileOf(int userId)
+    {
+        Provider.Instance.ConnectionManager.GetUserProfile(userId);
+        Assert.True(Until(() => IsOpen(WindowType.ProfileRoot) && Page != null && Get<Text>(Page, "expa").text != "", 5));
+    }
 
     static string Text(string field) => Get<Text>(Page, field).text;
 

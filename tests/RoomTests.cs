@@ -220,12 +220,17 @@ public class RoomTests : GameTest
     [Fact]
     public void SitOutGoesToTheServerAndTheOwnHelloClearsTheCheckBox()
     {
+        StartGame();
+        int hellos = 0;
+        Provider.Instance.EventManager.OnMessage += (s, m) => hellos += m.message == IncommingMessage.hello ? 1 : 0;
         Enter("r1");
         SitDown(1000, 3);
+        Assert.True(Until(() => hellos == 1), "the join's hello");
         sitOut.isOn = true;
         Assert.True(Until(() => Seat("r1", 3).sitOut));
         sitOut.isOn = false;
-        Assert.True(Until(() => !Seat("r1", 3).sitOut));
+        // coming back queues a hello too: it is handled before the check box is shown
+        Assert.True(Until(() => !Seat("r1", 3).sitOut && hellos == 2));
         checkBox.SetActive(true);
         tk2dUIToggleButton toggle = checkBox.GetComponentInChildren<tk2dUIToggleButton>();
         toggle.IsOn = true;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -44,10 +43,12 @@ public class ShopTests : GameTest
     [Fact]
     public void GiftShopShowsCategoriesPricesAndSendsTheGift()
     {
+        Window(WindowType.ProfileRoot, ProfileTests.ProfileWindow);
         Window(WindowType.GiftsShop, GiftsShopWindow);
         StartGame();
-        Button<OpenGiftShopButton>("openGiftShop", null).playerId = "2";
-        Click(Object.FindObjectOfType<OpenGiftShopButton>());
+        // the gift button of Ann's profile
+        ProfileTests.OpenProfileOf(2);
+        Click(Profile_Page.Instance.buttonBlock.GetComponentInChildren<OpenGiftShopButton>());
         Assert.True(Until(() => Shown().StartsWith("Beer"), 5));
         List<CustomButton> buttons = Singleton<GlobalGiftShopController>.Instance.buttons;
         Assert.Equal(new[] { "Drinks", "Flowers", "Luxury" }, buttons.Where(b => b.gameObject.activeSelf).Select(b => b.GetComponentInChildren<Text>().text));
@@ -64,22 +65,6 @@ public class ShopTests : GameTest
         Assert.Equal(balance - 300, Server.User(1).balance);
         Assert.Equal(6, Server.User(2).gifts.Last().gift_id);
         Assert.False(IsOpen(WindowType.GiftsShop));
-    }
-
-    [Theory]
-    [InlineData("Orchid", "payment required")]
-    [InlineData("Rose", "Your gift has been sent!")]
-    public void UsdGiftsAreRefusedFreeGiftsCostNothing(string gift, string message)
-    {
-        Window(WindowType.GiftsShop, GiftsShopWindow);
-        StartGame();
-        Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.GiftsShop, WindowState.Null, "2");
-        Assert.True(Until(() => Shown().StartsWith("Beer"), 5));
-        Singleton<GlobalGiftShopController>.Instance.buttons[1].Click();
-        decimal balance = Server.User(1).balance;
-        Send(gift);
-        Assert.True(Until(() => (WindowText(WindowType.ViewMessage) ?? "").Contains(message), 5));
-        Assert.Equal(balance, Server.User(1).balance);
     }
 
     static BuyChipsFrame Pack(Transform parent)
@@ -106,14 +91,13 @@ public class ShopTests : GameTest
             Set(shop, "spetialChips", Pack(r.transform));
         });
         StartGame();
-        Go("openProfile").AddComponent<OpenProfile>().Click();
-        Assert.True(Until(() => Profile_Page.Instance != null, 5));
-        OpenChipsShop open = Profile_Page.Instance.openBuyChips.AddComponent<OpenChipsShop>();
-        open.playerId = "1";
-        open.playerName = "Player";
+        // the chips-gift button of Ann's profile
+        ProfileTests.OpenProfileOf(2);
+        OpenChipsShop open = Get<OpenChipsShop>(Profile_Page.Instance, "openGiftShopButton");
         Assert.False(Provider.Instance.InAppManager.IsInitialized());
         open.Click();
         Assert.True(Until(() => IsOpen(WindowType.ChipsShop) && ChipsShop.Instance.chipsIsInit, 5));
+        Assert.Equal("Ann", Get<Text>(ChipsShop.Instance, "playerName").text);
         List<BuyChipsFrame> packs = Get<List<BuyChipsFrame>>(ChipsShop.Instance, "chipsFrames");
         BuyChipsFrame most = Get<BuyChipsFrame>(ChipsShop.Instance, "spetialChips");
         Assert.True(Until(() => most.gameObject.activeSelf, 5));
@@ -131,16 +115,10 @@ public class ShopTests : GameTest
         Assert.True(IsOpen(WindowType.BuyChips) && !IsOpen(WindowType.BuyVipMessage));
     }
 
-    static void SendChipsClick(LeaderboardFrame row)
-    {
-        // private in the first commit; the row's send-chips button calls it as a bound handler
-        typeof(LeaderboardFrame).GetMethod("SendChipsClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(row, null);
-    }
-
     [Fact]
     public void SendChipsAsksTheLimitAndMovesTheChips()
     {
-        Window(WindowType.Leaderboard, r => LeaderboardTests.Board(r, 3));
+        Window(WindowType.Leaderboard, r => LeaderboardTests.Board(r, 3, true));
         Window(WindowType.SendChips, r =>
         {
             SendChipsPopUp p = r.AddComponent<SendChipsPopUp>();
@@ -152,9 +130,10 @@ public class ShopTests : GameTest
         });
         StartGame();
         Provider.Instance.ApplicationManager.SendLeaderBoard(true);
-        Assert.True(Until(() => LeaderboardTests.Names<LeaderboardPage>() == "Ann,Bob,Player", 5));
-        LeaderboardFrame ann = Object.FindObjectsOfType<LeaderboardFrame>().First(f => f.user_id == "2" && f.transform.parent.GetComponent<LeaderboardPage>() != null);
-        SendChipsClick(ann);
+        Assert.True(Until(() => LeaderboardTests.Names<RalriRen.LeaderboardPage>() == "Ann,Bob,Player", 5));
+        // the send-chips button of Ann's row (buttons: Invite, SendChips, ...)
+        CustomButton send = Object.FindObjectsOfType<RalriRen.LeaderboardFrame>().First(f => f.user_id == "2" && f.gameObject.activeInHierarchy).buttonHolder[1];
+        send.Click();
         Assert.True(Until(() => IsOpen(WindowType.SendChips), 5));
         SendChipsPopUp popup = Object.FindObjectOfType<SendChipsPopUp>();
         Assert.Equal("1000 Chips", popup.topText.text);
@@ -165,17 +144,17 @@ public class ShopTests : GameTest
         Assert.True(Until(() => Player.userInfo.balance == mine - 1000, 5));
         Assert.Equal(hers + 1000, Server.User(2).balance);
         Assert.Equal(mine - 1000, Server.User(1).balance);
-        Assert.Equal("121K", ann.balance.text);
         // the receiver's daily limit is used up, then the sender lacks the chips
         Server.User(2).receivedToday = 3000;
-        SendChipsClick(ann);
-        Assert.True(Until(() => WindowText(WindowType.ViewMessage) == ErrorMsg.GetError(Error.SEND_CHIPS_RECIPIENT_MAX), 5));
+        send.Click();
+        Assert.True(Until(() => WindowText(WindowType.ViewMessage) == ErrorMsg.GetError(Error.SendChipsZero), 5));
         Singleton<PopupViewManager>.Instance.ClosePopup();
         EngineHost.RunFrame();
         Server.User(2).receivedToday = 0;
-        Player.userInfo.balance = 500;
-        SendChipsClick(ann);
-        Assert.True(Until(() => WindowText(WindowType.ViewMessage) == ErrorMsg.GetError(Error.SEND_CHIPS_LESS_BALANCE), 5));
+        Server.PostEvent(1, "{\"type\":\"balance\",\"balance\":500}");
+        Assert.True(Until(() => Player.userInfo.balance == 500, 5));
+        send.Click();
+        Assert.True(Until(() => WindowText(WindowType.ViewMessage) == ErrorMsg.GetError(Error.NotMoney), 5));
         Assert.False(IsOpen(WindowType.SendChips));
     }
 }

@@ -174,32 +174,15 @@ namespace GameServer
         static Dictionary<string, string> ReadForm(HttpListenerRequest req)
         {
             var f = new Dictionary<string, string>();
-            foreach (string k in req.QueryString) if (k != null) f[k] = req.QueryString[k];
             if (!req.HasEntityBody) return f;
             string text;
             using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) text = r.ReadToEnd();
-            var ct = req.ContentType ?? "";
-            int b = ct.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-            if (ct.StartsWith("multipart/form-data") && b >= 0)
+            foreach (var pair in text.Split('&'))
             {
-                var boundary = "--" + ct.Substring(b + 9).Trim('"');
-                foreach (var part in text.Split(new[] { boundary }, StringSplitOptions.None))
-                {
-                    int h = part.IndexOf("\r\n\r\n");
-                    int n = part.IndexOf("name=\"");
-                    if (h < 0 || n < 0 || n > h) continue;
-                    var name = part.Substring(n + 6, part.IndexOf('"', n + 6) - n - 6);
-                    var val = part.Substring(h + 4);
-                    f[name] = val.EndsWith("\r\n") ? val.Substring(0, val.Length - 2) : val;
-                }
+                if (pair.Length == 0) continue;
+                int e = pair.IndexOf('=');
+                f[WebUtility.UrlDecode(e < 0 ? pair : pair.Substring(0, e))] = e < 0 ? "" : WebUtility.UrlDecode(pair.Substring(e + 1));
             }
-            else
-                foreach (var pair in text.Split('&'))
-                {
-                    if (pair.Length == 0) continue;
-                    int e = pair.IndexOf('=');
-                    f[WebUtility.UrlDecode(e < 0 ? pair : pair.Substring(0, e))] = e < 0 ? "" : WebUtility.UrlDecode(pair.Substring(e + 1));
-                }
             return f;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for JsonFx.Json: reading and writing hand on to Newtonsoft.Json.
+// Stand-in for JsonFx.Json: reading hands on to Newtonsoft.Json.
 using Newtonsoft.Json;
 
 namespace JsonFx.Json

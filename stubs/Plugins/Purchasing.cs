@@ -6,8 +6,7 @@
 //   controller.products.WithID("id")                 // null for an id that was not added
 //       .metadata.localizedPriceString               // the store's price from prices.json beside it, e.g. "$4.99"
 //   controller.InitiatePurchase("id")                // at once: listener.OnPurchaseFailed(product, PaymentDeclined)
-// Every purchase ends unpaid, unless a test's own code sets StoreTestHooks.NextPurchasePaid (the program never
-// does); then that one purchase goes to listener.ProcessPurchase. An unknown id fails with ProductUnavailable.
+// Every purchase ends unpaid; an unknown id fails with ProductUnavailable.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,13 +17,6 @@ namespace UnityEngine.Purchasing
     public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
     public enum PurchaseProcessingResult { Complete, Pending }
-
-    /// <summary>Test hooks only: nothing in the program sets these.</summary>
-    public static class StoreTestHooks
-    {
-        static StoreTestHooks() { EngineHost.OnReset += () => NextPurchasePaid = false; }
-        public static bool NextPurchasePaid;
-    }
 
     public class ProductMetadata
     {
@@ -45,8 +37,7 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition d) { definition = d; metadata = new ProductMetadata(d.id); }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public string transactionID { get; internal set; }
-        public string receipt { get; internal set; }
+        public string receipt { get; }
     }
     public class ProductCollection
     {
@@ -111,11 +102,7 @@ namespace UnityEngine.Purchasing
             }
             public void InitiatePurchase(Product product)
             {
-                if (!StoreTestHooks.NextPurchasePaid) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
-                StoreTestHooks.NextPurchasePaid = false;
-                product.transactionID = Guid.NewGuid().ToString("N");
-                product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
-                listener.ProcessPurchase(new PurchaseEventArgs(product));
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
         }
     }
