@@ -22,8 +22,12 @@ public class ProfileTests : GameTest
         Transform page = Go("profile", root.transform, false).transform;
         foreach (string tab in new[] { "Profile", "Gift", "Combinations", "Achievement", "Buddies" })
             Set(c, tab + "Toggle", Add<Toggle>(tab + "Toggle", root.transform));
-        foreach (string field in new[] { "_gifts", "_achements", "_combinations", "_buddy" })
-            Set(c, field, Go(field, root.transform, false));
+        Set(c, "_achements", AchievementsTab(root.transform));
+        Set(c, "_gifts", GiftsTab(root.transform));
+        Set(c, "_combinations", CombinationsTab(root.transform));
+        Set(c, "_buddy", Go("_buddy", root.transform, false));
+        foreach (ProfilePage tab in new[] { ProfilePage.Profile, ProfilePage.Achievement })
+            Add<ProfileButton>(tab + "Tab", root.transform).profilePage = tab;
         Profile_Page p = page.gameObject.AddComponent<Profile_Page>();
         Set(c, "_profile", p);
         foreach (string n in new[] { "money", "level", "expa", "achievements", "statText1", "winsAmount", "memberSitngo", "winnerSitngo", "gaine", "chips" })
@@ -50,6 +54,64 @@ public class ProfileTests : GameTest
         foreach (string n in new[] { "achievementButton", "giftsButton", "combinationsButton" })
             Set(tk, n, Add<tk2dUIItem>(n, tk.transform));
         Set(tk, "photo", Go("photo", tk.transform).transform);
+    }
+
+    // The achievements, gifts and combinations tabs of the window, inactive until chosen.
+    static GameObject AchievementsTab(Transform window)
+    {
+        GameObject root = Go("_achements", window, false);
+        AchievmentPage page = root.AddComponent<AchievmentPage>();
+        page.activColor = Color.green;
+        page.defaultColor = Color.black;
+        Set(page, "frames", Enumerable.Range(0, 10).Select(i =>
+        {
+            AchievementFrame f = Add<AchievementFrame>("frame" + i, root.transform);
+            f.frameButton = f.gameObject.AddComponent<UnityEngine.UI.Button>();
+            f.descriptionObject = Go("description", f.transform);
+            f.my_name = Add<Text>("name", f.transform);
+            f.photo = Add<Image>("photo", f.transform);
+            return f;
+        }).ToList());
+        return root;
+    }
+
+    static GameObject GiftsTab(Transform window)
+    {
+        GameObject root = Go("_gifts", window, false);
+        Sprite blank = Icon("default");
+        Set(root.AddComponent<GiftPage>(), "gifts", Enumerable.Range(0, 10).Select(i =>
+        {
+            GiftFrame f = Add<GiftFrame>("gift" + i, root.transform);
+            f.from = Add<Text>("from", f.transform);
+            f.date = Add<Text>("date", f.transform);
+            f.my_name = Add<Text>("name", f.transform);
+            f.photo = Add<Image>("photo", f.transform);
+            f.defaultSprite = blank;
+            return f.gameObject;
+        }).ToList());
+        return root;
+    }
+
+    static GameObject CombinationsTab(Transform window)
+    {
+        GameObject root = Go("_combinations", window, false);
+        root.AddComponent<CombinationPage>().combinationList = new[] { "PAIR", "FLUSH", "ROYAL_FLUSH" }.Select(code =>
+        {
+            Text count = Add<Text>(code, root.transform);
+            count.gameObject.AddComponent<CombinationInit>().init = code;
+            return new CombinationPageData { countView = count, bonus = Add<Text>("xp", root.transform) };
+        }).ToList();
+        return root;
+    }
+
+    /// <summary>Opens the player's own profile, then the tab of RalriRen.Profile's button, and returns its page.</summary>
+    T OwnTab<T>(string button) where T : Component
+    {
+        Window(WindowType.ProfileRoot, ProfileWindow);
+        StartGame();
+        OpenOwnProfile();
+        Get<tk2dUIItem>(Object.FindObjectOfType<RalriRen.Profile>(), button).SimulateClick();
+        return Object.FindObjectOfType<T>();
     }
 
     static Profile_Page Page => Profile_Page.Instance;
@@ -89,9 +151,8 @@ public class ProfileTests : GameTest
         Assert.Equal("450/600", Get<tk2dTextMesh>(tk, "exp").text);
         Assert.Equal(new System.DateTime(2020, 3, 1).ToShortDateString(), Get<tk2dTextMesh>(tk, "playerSince").text);
         // tabs, from a ProfileButton and from RalriRen.Profile's buttons
-        ProfileButton tab = Go("tab").AddComponent<ProfileButton>();
-        tab.profilePage = ProfilePage.Achievement;
-        tab.Click();
+        ProfileButton[] tabs = Object.FindObjectsOfType<ProfileButton>();
+        tabs.First(t => t.profilePage == ProfilePage.Achievement).Click();
         Assert.True(Get<GameObject>(SingletonCustom<ProfileController>.Instance, "_achements").activeSelf);
         Assert.False(Page.gameObject.activeSelf);
         Assert.True(SingletonCustom<ProfileController>.Instance.AchievementToggle.isOn);
@@ -100,8 +161,7 @@ public class ProfileTests : GameTest
             Get<tk2dUIItem>(tk, button).SimulateClick();
             Assert.True(Get<GameObject>(SingletonCustom<ProfileController>.Instance, page).activeSelf, button);
         }
-        tab.profilePage = ProfilePage.Profile;
-        tab.Click();
+        tabs.First(t => t.profilePage == ProfilePage.Profile).Click();
         // a balance event for the shown player
         decimal balance = Player.userProfile.info.balance;
         Server.PostEvent(1, "{\"type\":\"user_balance\",\"userId\":\"1\",\"amount\":1000}");
@@ -176,24 +236,8 @@ public class ProfileTests : GameTest
     [Fact]
     public void AchievementsTenPerPageOwnedTintedDescriptionForTwoSeconds()
     {
-        StartGame();
-        Provider.Instance.ConnectionManager.GetProfile();
-        Assert.True(Until(() => Player.userProfile != null, 5));
-        GameObject root = Go("achievements", null, false);
-        AchievmentPage page = root.AddComponent<AchievmentPage>();
-        page.activColor = Color.green;
-        page.defaultColor = Color.black;
-        List<AchievementFrame> frames = Enumerable.Range(0, 10).Select(i =>
-        {
-            AchievementFrame f = Add<AchievementFrame>("frame" + i, root.transform);
-            f.frameButton = f.gameObject.AddComponent<UnityEngine.UI.Button>();
-            f.descriptionObject = Go("description", f.transform);
-            f.my_name = Add<Text>("name", f.transform);
-            f.photo = Add<Image>("photo", f.transform);
-            return f;
-        }).ToList();
-        Set(page, "frames", frames);
-        root.SetActive(true);
+        AchievmentPage page = OwnTab<AchievmentPage>("achievementButton");
+        List<AchievementFrame> frames = Get<List<AchievementFrame>>(page, "frames");
         EngineHost.RunFrames(15);
         Assert.Equal(10, frames.Count(f => f.gameObject.activeSelf));
         Assert.Equal(new[] { 0, 1, 4 }, Enumerable.Range(0, 10).Where(i => frames[i].photo.color == Color.green));
@@ -217,26 +261,10 @@ public class ProfileTests : GameTest
     [Fact]
     public void ReceivedGiftsShowSenderDateNameAndImage()
     {
-        StartGame();
-        Provider.Instance.ConnectionManager.GetProfile();
-        Assert.True(Until(() => Player.userProfile != null, 5));
-        GameObject root = Go("gifts", null, false);
-        GiftPage page = root.AddComponent<GiftPage>();
-        Sprite blank = Icon("default");
-        List<GiftFrame> frames = Enumerable.Range(0, 10).Select(i =>
-        {
-            GiftFrame f = Add<GiftFrame>("gift" + i, root.transform);
-            f.from = Add<Text>("from", f.transform);
-            f.date = Add<Text>("date", f.transform);
-            f.my_name = Add<Text>("name", f.transform);
-            f.photo = Add<Image>("photo", f.transform);
-            f.defaultSprite = blank;
-            return f;
-        }).ToList();
-        Set(page, "gifts", frames.Select(f => f.gameObject).ToList());
-        root.SetActive(true);
+        GiftPage page = OwnTab<GiftPage>("giftsButton");
+        List<GiftFrame> frames = Get<List<GameObject>>(page, "gifts").Select(g => g.GetComponent<GiftFrame>()).ToList();
         Assert.True(Until(() => frames[1].photo.transform.localPosition.z == -2, 5));
-        Assert.NotEqual(blank, frames[0].photo.sprite);
+        Assert.NotEqual(frames[0].defaultSprite, frames[0].photo.sprite);
         Assert.Equal(new[] { "Ann on 2021-03-05 Beer", "Bob on 2021-03-07 Rose" },
             frames.Where(f => f.gameObject.activeSelf).Select(f => f.from.text + " " + f.date.text + " " + f.my_name.text));
         page.RightClick();
@@ -246,18 +274,7 @@ public class ProfileTests : GameTest
     [Fact]
     public void CombinationsShowWonCountsAndXp()
     {
-        StartGame();
-        Provider.Instance.ConnectionManager.GetProfile();
-        Assert.True(Until(() => Player.userProfile != null, 5));
-        GameObject root = Go("combinations", null, false);
-        CombinationPage page = root.AddComponent<CombinationPage>();
-        page.combinationList = new[] { "PAIR", "FLUSH", "ROYAL_FLUSH" }.Select(code =>
-        {
-            Text count = Add<Text>(code, root.transform);
-            count.gameObject.AddComponent<CombinationInit>().init = code;
-            return new CombinationPageData { countView = count, bonus = Add<Text>("xp", root.transform) };
-        }).ToList();
-        root.SetActive(true);
+        CombinationPage page = OwnTab<CombinationPage>("combinationsButton");
         var xp = Singleton<ConfigurationData>.Instance.pokerConfiguration.xp.dataList;
         Assert.Equal(new[] { "Won: 40", "Won: 3", "Won: 0" }, page.combinationList.Select(d => d.countView.text));
         Assert.Equal("(+" + xp.First(d => d.code == "FLUSH").xp + "XP.)", page.combinationList[1].bonus.text);

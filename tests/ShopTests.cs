@@ -81,7 +81,7 @@ public class ShopTests : GameTest
     {
         Window(WindowType.ProfileRoot, ProfileTests.ProfileWindow);
         Window(WindowType.BuyChips, r => { });
-        Window(WindowType.BuyVipMessage, r => { });
+        Window(WindowType.BuyVipMessage, r => r.AddComponent<CloseBuyVipMessage>());
         Window(WindowType.ChipsShop, r =>
         {
             ChipsShop shop = r.AddComponent<ChipsShop>();
@@ -110,8 +110,7 @@ public class ShopTests : GameTest
         Assert.True(Until(() => WindowText(WindowType.ViewMessage) == "The purchase was not completed (PaymentDeclined).", 5));
         Assert.Equal(balance, Server.User(1).balance);
         // the VIP message's close opens BuyChips
-        Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.BuyVipMessage);
-        Go("close").AddComponent<CloseBuyVipMessage>().Click();
+        Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.BuyVipMessage).GetComponent<CloseBuyVipMessage>().Click();
         Assert.True(IsOpen(WindowType.BuyChips) && !IsOpen(WindowType.BuyVipMessage));
     }
 
