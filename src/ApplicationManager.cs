@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The start of the application and its scene state: subscribes the push messages, logs in as a
-/// guest and loads the Lobby scene. Also the loaders, the leaderboard
-/// popup, the reconnect and the cameras that the scripts use.
+/// guest and loads the Lobby scene. Also the loaders, the leaderboard popup, the reconnect and the
+/// cameras that the scripts use.
 /// </summary>
 public class ApplicationManager : MonoBehaviour
 {
@@ -50,8 +50,9 @@ public class ApplicationManager : MonoBehaviour
 
     /// <summary>
     /// The start: push messages, guest login on the configuration's server (ConnectionManager fills
-    /// DirectoryHolder and PlayerHolder), then the Lobby scene. Runs again whenever the StartGame scene is loaded
-    /// anew (reload, logout), which is why the handlers are removed before they are added.
+    /// DirectoryHolder and PlayerHolder), then the Lobby scene. Runs again whenever the StartGame
+    /// scene is loaded anew (reload, logout), which is why the handlers are removed before they are
+    /// added.
     /// </summary>
     public void StartApplication()
     {

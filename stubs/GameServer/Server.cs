@@ -10,6 +10,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
@@ -56,7 +57,7 @@ namespace GameServer
         static readonly byte[] Png = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
         readonly object gate = new object();
-        HttpListener listener;
+        TcpListener[] listeners;
         public readonly JObject Seed;
         public readonly string ImgBase;
         public List<UserRec> Users;
@@ -120,26 +121,32 @@ namespace GameServer
         // ---- hosting ----
         public void Start(string host, params int[] ports)
         {
-            listener = new HttpListener();
-            foreach (var p in ports) listener.Prefixes.Add("http://" + host + ":" + p + "/");
-            listener.Start();
-            var l = listener;
-            new Thread(() =>
+            listeners = ports.Select(p => new TcpListener(IPAddress.Parse(host), p)).ToArray();
+            try
             {
-                while (l.IsListening)
+                foreach (var l in listeners)
                 {
-                    HttpListenerContext ctx;
-                    try { ctx = l.GetContext(); } catch { break; }
-                    ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+                    l.Start();
+                    new Thread(() =>
+                    {
+                        while (true)
+                        {
+                            TcpClient c;
+                            try { c = l.AcceptTcpClient(); } catch { break; }
+                            // a thread of its own: a blocking read must not hold up the pool that the client's sends run on
+                            new Thread(() => Serve(c)) { IsBackground = true }.Start();
+                        }
+                    }) { IsBackground = true }.Start();
                 }
-            }) { IsBackground = true }.Start();
+            }
+            catch { Stop(); throw; }
         }
 
         public void Stop()
         {
-            if (listener == null) return;
-            try { listener.Stop(); listener.Close(); } catch { }
-            listener = null;
+            if (listeners == null) return;
+            foreach (var l in listeners) l.Stop();
+            listeners = null;
         }
 
         public void PostEvent(int userId, string json)
@@ -150,33 +157,42 @@ namespace GameServer
         public UserRec User(int id) { lock (gate) return Users.FirstOrDefault(u => u.id == id); }
         public RoomRec Room(string id) { lock (gate) return Rooms.FirstOrDefault(r => r.roomId == id); }
 
-        void Serve(HttpListenerContext ctx)
+        /// <summary>One HTTP/1.1 request on the connection (request line, headers, a form body of
+        /// Content-Length), one answer, then the connection closes.</summary>
+        void Serve(TcpClient client)
         {
-            byte[] body;
-            string type = "application/json";
-            try
+            using (client)
+            using (var stream = client.GetStream())
             {
-                var path = ctx.Request.Url.AbsolutePath;
-                if (path.StartsWith("/img/")) { body = Png; type = "image/png"; }
-                else body = Encoding.UTF8.GetBytes(Handle(path.Trim('/'), ReadForm(ctx.Request)));
+                byte[] body;
+                string type = "application/json";
+                try
+                {
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    var path = reader.ReadLine().Split(' ')[1].Split('?')[0];
+                    int length = 0;
+                    for (var line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
+                        if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15).Trim());
+                    var form = new char[length];
+                    reader.ReadBlock(form, 0, length);
+                    if (path.StartsWith("/img/")) { body = Png; type = "image/png"; }
+                    else body = Encoding.UTF8.GetBytes(Handle(path.Trim('/'), ReadForm(new string(form))));
+                }
+                catch (Exception e) { body = Encoding.UTF8.GetBytes(Reply(false, e.Message)); }
+                try
+                {
+                    var head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: " + type + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(head, 0, head.Length);
+                    stream.Write(body, 0, body.Length);
+                }
+                catch { }
             }
-            catch (Exception e) { body = Encoding.UTF8.GetBytes(Reply(false, e.Message)); }
-            try
-            {
-                ctx.Response.ContentType = type;
-                ctx.Response.ContentLength64 = body.Length;
-                ctx.Response.OutputStream.Write(body, 0, body.Length);
-                ctx.Response.Close();
-            }
-            catch { }
         }
 
-        static Dictionary<string, string> ReadForm(HttpListenerRequest req)
+        /// <summary>An application/x-www-form-urlencoded body.</summary>
+        static Dictionary<string, string> ReadForm(string text)
         {
             var f = new Dictionary<string, string>();
-            if (!req.HasEntityBody) return f;
-            string text;
-            using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) text = r.ReadToEnd();
             foreach (var pair in text.Split('&'))
             {
                 if (pair.Length == 0) continue;

@@ -431,8 +431,8 @@ namespace UnityEngine
         public static void RunFrame() => Engine.RunFrame();
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Engine.RunFrame(); }
 
-        /// <summary>Runs frames until condition holds or maxSeconds of wall-clock time passed; sleeps ~5 ms a frame
-        /// while web requests are pending so that real HTTP can complete.</summary>
+        /// <summary>Runs frames until condition holds or maxSeconds of wall-clock time passed; a frame lasts its
+        /// deltaTime of wall-clock time while web requests are pending, so that real HTTP keeps pace with the game.</summary>
         public static bool RunUntil(Func<bool> condition, float maxSeconds = 10)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -440,7 +440,8 @@ namespace UnityEngine
             {
                 if (clock.Elapsed.TotalSeconds >= maxSeconds) return condition();
                 Engine.RunFrame();
-                if (Volatile.Read(ref Engine.pendingRequests) > 0) Thread.Sleep(5);
+                // while a web request is out, a frame takes its own time, as on a device
+                if (Volatile.Read(ref Engine.pendingRequests) > 0) Thread.Sleep((int)(Time.deltaTime * 1000));
             }
             return true;
         }
