@@ -66,19 +66,22 @@ public class BonusClubTests : GameTest
         Assert.Equal((3, 255, 3), (Player.userInfo.level, Player.userInfo.xp, Server.User(5).level));
     }
 
+    // JackpotWinner: two card images, hidden until a winner's cards are shown
+    internal static void JackpotWindow(GameObject r)
+    {
+        JackpotWinner w = r.AddComponent<JackpotWinner>();
+        w.cards = new[] { Go("card0", r.transform, false).AddComponent<Image>(), Go("card1", r.transform, false).AddComponent<Image>() };
+        w.playerName = Add<Text>("name", r.transform);
+        w.combination = Add<Text>("combination", r.transform);
+        w.chips = Add<Text>("chips", r.transform);
+        w.photo = Go("photo", r.transform);
+        Set(w, "shareButton", Add<FbPostButton>("share", r.transform));
+    }
+
     [Fact]
     public void JackpotIsShownAndAWinnerOpensWithCardsAndShares()
     {
-        Window(WindowType.JackpotWinner, r =>
-        {
-            JackpotWinner w = r.AddComponent<JackpotWinner>();
-            w.cards = new[] { Add<Image>("card0", r.transform), Add<Image>("card1", r.transform) };
-            w.playerName = Add<Text>("name", r.transform);
-            w.combination = Add<Text>("combination", r.transform);
-            w.chips = Add<Text>("chips", r.transform);
-            w.photo = Go("photo", r.transform);
-            Set(w, "shareButton", Add<FbPostButton>("share", r.transform));
-        });
+        Window(WindowType.JackpotWinner, JackpotWindow);
         StartGame();
         JackpotViewer viewer = Go("jackpot", null, false).AddComponent<JackpotViewer>();
         viewer.jackpotValue = Add<Text>("value", viewer.transform);
@@ -91,7 +94,7 @@ public class BonusClubTests : GameTest
         JackpotWinner winner = Object.FindObjectOfType<JackpotWinner>();
         // in the lobby, without the room's deck: no cards
         Assert.Equal(new[] { "Ann", "Royal Flush", "1250000 Chips" }, new[] { winner.playerName.text, winner.combination.text, winner.chips.text });
-        Assert.All(winner.cards, c => Assert.Null(c.sprite));
+        Assert.All(winner.cards, c => Assert.False(c.gameObject.activeSelf));
         Assert.NotNull(Get<string[]>(winner, "_msg"));
         FbPostButton share = winner.GetComponentInChildren<FbPostButton>();
         Assert.Equal("Ann", share.userName);

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5 (buy in), 6 (bet / raise), 7 (sit out), 8 (seat rotation), 9 (Sit&amp;Go winners).</summary>
+/// <summary>Jobs 5 (buy in), 6 (bet / raise), 7 (sit out), 8 (seat rotation), 9 (Sit&amp;Go winners), 22 (jackpot cards in a room).</summary>
 public class RoomTests : GameTest
 {
     PlaceGame[] seats;
@@ -75,6 +75,7 @@ public class RoomTests : GameTest
         mover.smallFrame = Enumerable.Range(0, n).Select(i => Add<Image>("frame", null)).ToArray();
         table = tableGo.AddComponent<RoomGameManager>();
         table.placesGame = seats;
+        table.blankCard = Sprite.Create(new Texture2D(2, 2, TextureFormat.RGB24, false), new Rect(0, 0, 2, 2), Vector2.zero);
         moverGo.SetActive(true);
         tableGo.SetActive(true);
 
@@ -256,6 +257,16 @@ public class RoomTests : GameTest
         Enter("r1");
         Assert.Equal((7, 4), (mover.rotateTo, mover.controllers[7].staticElementsID));
         Assert.Equal(40f, seats[7].transform.position.x);
+    }
+
+    [Fact]
+    public void AJackpotWinnerInARoomShowsTheWinningCardsFromTheDeck()
+    {
+        Window(WindowType.JackpotWinner, BonusClubTests.JackpotWindow);
+        Enter("r1");
+        Server.PostEvent(1, "{\"type\":\"jackpot_winner\",\"name\":\"Ann\",\"combination\":\"Royal Flush\",\"amount\":\"1250000\",\"photo\":\"\",\"cards\":[\"ACE_HEARTS\",\"KING_HEARTS\"]}");
+        Assert.True(Until(() => IsOpen(WindowType.JackpotWinner), 5));
+        Assert.All(Object.FindObjectOfType<JackpotWinner>().cards, c => Assert.True(c.gameObject.activeSelf && c.sprite == table.blankCard));
     }
 
     [Fact]
