@@ -169,7 +169,7 @@ namespace GameServer
                 try
                 {
                     var reader = new StreamReader(stream, Encoding.ASCII);
-                    var path = reader.ReadLine().Split(' ')[1].Split('?')[0];
+                    var path = reader.ReadLine().Split(' ')[1];
                     int length = 0;
                     for (var line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
                         if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15).Trim());
