@@ -54,6 +54,7 @@ public class AchievmentPage : MonoBehaviour
 
     private void InitAchievement()
     {
+        blockClick = true;
         StartCoroutine(LoadAchievement(achievements, 0));
         Singleton<PopupViewManager>.Instance.OpenRequestLoader(false);
     }
@@ -188,17 +189,17 @@ public class AchievmentPage : MonoBehaviour
         
         if (!blockClick)
         {
-            // Page limits use the full directory count rather than the filtered list, e.g. 25
-            // gives pages 1 to 3: 25/10 = 2, and the 5 left over add one more page.
-            if (page < Singleton<DirectoryHolder>.Instance.achievements.achievements.Count/10)
+            // Page limits use the poker list's count, e.g. 25 gives pages 1 to 3: 25/10 = 2, and
+            // the 5 left over add one more page.
+            if (page < achievements.Count/10)
             {
                 page++;
                 blockClick = true;
                 StartCoroutine(LoadAchievement(achievements, (page - 1) * 10));
-            } else if (page == Singleton<DirectoryHolder>.Instance.achievements.achievements.Count / 10)
+            } else if (page == achievements.Count / 10)
             {
-                int pageCounter = Singleton<DirectoryHolder>.Instance.achievements.achievements.Count / 10;
-                if (pageCounter * 10 < Singleton<DirectoryHolder>.Instance.achievements.achievements.Count) {
+                int pageCounter = achievements.Count / 10;
+                if (pageCounter * 10 < achievements.Count) {
                     page++;
                     blockClick = true;
                     StartCoroutine(LoadAchievement(achievements, (page - 1) * 10));

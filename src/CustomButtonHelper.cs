@@ -19,6 +19,13 @@ public class CustomButtonHelper : MonoBehaviour
         area.OnScroll += ScrollNow;        
     }
 
+    private void OnEnable()
+    {
+        // Start runs once: shown again, the helper takes back the listener that OnDisable removed.
+        if (area != null)
+            area.OnScroll += ScrollNow;
+    }
+
     private void OnDisable()
     {
         area.OnScroll -= ScrollNow;

@@ -110,7 +110,7 @@ public class DailyBonus : MonoBehaviour
 
     /// <summary>
     /// The slider moves from the previous day's mark to the current one; an index outside 1..5
-    /// leaves both at 0, and day 5 starts from 0.5.
+    /// leaves both at 0.
     /// </summary>
     IEnumerator SliderAnimation(int dayIndex, float time, float smooth)
     {
@@ -137,7 +137,7 @@ public class DailyBonus : MonoBehaviour
                 break;
             case 5:
                 finishPosition = 1;
-                startPosition = 0.5f;
+                startPosition = 0.7f;
                 break;
         }
 

@@ -21,7 +21,7 @@ public class JoinPrivateRoomController : Singleton<JoinPrivateRoomController>, I
     {
         if(roomName != null)
         { 
-		    roomName.text = name;
+		    roomName.text = roomId;
         }
 
         // The roomId is stored only when the room list is not empty. Without a match, roomName

@@ -14,7 +14,7 @@ public class OpenChipsShop: MonoBehaviour, ICustomButton
 	public void Click ()
 	{
 		if (Provider.Instance.InAppManager.IsInitialized ()) {
-			Singleton<PopupViewManager>.Instance.OpenPopup (WindowType.ChipsShop, WindowState.Null, new string[] { playerId, playerName, Singleton<PlayerHolder>.Instance.userProfile.info.photo });
+			Singleton<PopupViewManager>.Instance.OpenPopup (WindowType.ChipsShop, WindowState.Null, new string[] { playerId, playerName, Singleton<PlayerHolder>.Instance.userProfile?.info.photo });
 		} else {
 			SingletonCustom<ProfileController>.Instance.chipsInit = true;
 			SingletonCustom<ProfileController>.Instance.tempChipsData = this;

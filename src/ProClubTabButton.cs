@@ -26,6 +26,13 @@ public class ProClubTabButton : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        // Start runs once: shown again, the tab takes back the handler that OnDisable removed.
+        if (button != null)
+            button.OnClick += Click;
+    }
+
     private void OnDisable()
     {
         button.OnClick -= Click;

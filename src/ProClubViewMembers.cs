@@ -37,10 +37,13 @@ public class ProClubViewMembers : Singleton<ProClubViewMembers>
     public ClubPeople users;
 
     private static FramePosition curPosition;
+    // Slots the frames have moved on by since the first page: 1 for each move left, 2 for each move
+    // right (the frames' own step), so a page's slot can be followed until its answer comes.
+    private int moves;
+    private int lastMove;
     private void GetUsersDone()
     {
-        // Position is the one stored when the request was made, so a late response fills the frame
-        // of the latest request.
+        // Position is the slot, at answer time, of the frame the request was made for.
         SetMemberFrame e = new SetMemberFrame(users.people, curPosition);
         SetFrameMembers(e);
     }
@@ -81,20 +84,25 @@ public class ProClubViewMembers : Singleton<ProClubViewMembers>
         {
             isMoving = false;
             moveEndCounter = 0;
+            moves += lastMove;
         }
 
     }
 
     private void SetClubUsers(string page, FramePosition position)
     {
-        GetClubUsers(page);
-        curPosition = position;
+        int movesAtRequest = moves;
+        GetClubUsers(page, responce =>
+        {
+            curPosition = (FramePosition)(((int)position + moves - movesAtRequest) % 3);
+            SetClubUsers(responce);
+        });
     }
 
-    private void GetClubUsers(string page, string order = "xp")
+    private void GetClubUsers(string page, Action<string> onReply, string order = "xp")
     {
         // Page numbers sent to the server are 1-based; "4" is the page size requested.
-        Provider.Instance.ConnectionManager.GetClubUsers(SetClubUsers, page, order, Singleton<DirectoryHolder>.Instance.userData.club.id, "4");
+        Provider.Instance.ConnectionManager.GetClubUsers(onReply, page, order, Singleton<DirectoryHolder>.Instance.userData.club.id, "4");
     }
 
     private void SetClubUsers(string responce)
@@ -127,6 +135,7 @@ public class ProClubViewMembers : Singleton<ProClubViewMembers>
         {
             page--;
             isMoving = true;
+            lastMove = 1;
             // page is 0-based here, hence page + 1 for the request.
             SetClubUsers((page + 1).ToString(), FramePosition.Left);
             FrameMove e = new FrameMove(true);
@@ -140,6 +149,7 @@ public class ProClubViewMembers : Singleton<ProClubViewMembers>
         {
             page++;
             isMoving = true;
+            lastMove = 2;
             SetClubUsers((page + 1).ToString(), FramePosition.Right);
             FrameMove e = new FrameMove(false);
             Move(e);

@@ -165,15 +165,15 @@ public class SliderDataController : Singleton<SliderDataController>
     }
 
     /// <summary>
-    /// Rounds toward zero to a multiple of the step. The max is returned as is only when it is hit
-    /// exactly, so values just under the max are stepped down.
+    /// Rounds toward zero to a multiple of the step, but not below the minimum. The max is returned
+    /// as is only when it is hit exactly, so values just under the max are stepped down.
     /// </summary>
     private decimal Clamp(decimal value)
     {
         if (value <= minAmount) return minAmount;
         if (value == maxAmount) return maxAmount;
         int roundValue = (int)(value / changeValueStep);
-        return roundValue * changeValueStep;
+        return Math.Max(roundValue * changeValueStep, minAmount);
     }
 
     /// <summary>

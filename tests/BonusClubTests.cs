@@ -181,11 +181,21 @@ public class BonusClubTests : GameTest
         ProClubTabButton[] tabs = m.GetComponentsInChildren<ProClubTabButton>();
         Click(tabs[1]);
         Assert.True(tabs[1].data.activeSelf && tabs[1].isActive && !tabs[0].isActive && !tabs[0].data.activeSelf);
+        // the manager hidden and shown again: the tabs still answer
+        m.gameObject.SetActive(false);
+        m.gameObject.SetActive(true);
+        Click(tabs[2]);
+        Assert.True(tabs[2].isActive && !tabs[1].isActive);
         // arrows and swipes, with the bounds
         Click(view.leftArrow);
         Assert.False(Get<bool>(view, "isMoving"));
-        Click(view.rightArrow);
-        Assert.True(Until(() => !Get<bool>(view, "isMoving") && Members() == "Carl,Frank", 10), Members());
+        // a slow server: the page comes after the move has ended and goes to the frame moved to the centre
+        lock (Get<object>(Server, "gate"))
+        {
+            Click(view.rightArrow);
+            Assert.True(Until(() => !Get<bool>(view, "isMoving"), 10));
+        }
+        Assert.True(Until(() => Members() == "Carl,Frank", 10), Members());
         Assert.Equal(0, Object.FindObjectsOfType<ClubMembersPage>().First(p => p.curPosition == FramePosition.Center).transform.position.x);
         Click(view.rightArrow);
         Assert.False(Get<bool>(view, "isMoving"));

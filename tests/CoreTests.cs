@@ -343,5 +343,13 @@ public class CoreTests : GameTest
         Touch(TouchPhase.Began);
         Touch(TouchPhase.Ended);
         Assert.Equal(2, clicks);
+        // hidden and shown again, a scroll still blocks the touch
+        areaGo.SetActive(false);
+        areaGo.SetActive(true);
+        EngineHost.DeltaTime = 0.05f;
+        area.Value = 0.2f;
+        Touch(TouchPhase.Began);
+        Touch(TouchPhase.Ended);
+        Assert.Equal(2, clicks);
     }
 }

@@ -236,6 +236,13 @@ public class ProfileTests : GameTest
     [Fact]
     public void AchievementsTenPerPageOwnedTintedDescriptionForTwoSeconds()
     {
+        // 13 poker and 8 other games' achievements: the poker list still ends on page 2
+        for (int id = 100; id < 107; id++)
+        {
+            Newtonsoft.Json.Linq.JObject slots = (Newtonsoft.Json.Linq.JObject)Server.Achievements.Last().DeepClone();
+            slots["id"] = id;
+            Server.Achievements.Add(slots);
+        }
         AchievmentPage page = OwnTab<AchievmentPage>("achievementButton");
         List<AchievementFrame> frames = Get<List<AchievementFrame>>(page, "frames");
         EngineHost.RunFrames(15);

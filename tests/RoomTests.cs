@@ -216,6 +216,11 @@ public class RoomTests : GameTest
         slider.raseSlider.value = 0.2f;
         Assert.False(allIn.activeSelf);
         Assert.Equal(205m, slider.amount);
+        // a raise after a bet of 17 starts at 27, off the steps of 5: just above it stays 27
+        Player.gameInfo.lastBetAmount = 17;
+        raise.Click();
+        slider.raseSlider.value = 0.001f;
+        Assert.Equal(27m, slider.amount);
     }
 
     [Fact]
