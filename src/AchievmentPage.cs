@@ -166,9 +166,9 @@ public class AchievmentPage : MonoBehaviour
         return list.FindAll(x => x.game.Equals("MP_POKER", System.StringComparison.OrdinalIgnoreCase));            
     }
 
-    private List<Achievements.Achievement> GetAchievementBySelection(List<Achievements.Achievement> list, int selection)
+    private List<Achievements.Achievement> GetAchievementBySection(List<Achievements.Achievement> list, int section)
     {
-        return list.FindAll(x => x.section == selection);
+        return list.FindAll(x => x.section == section);
     }
 
     public void LeftClick()

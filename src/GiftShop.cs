@@ -170,10 +170,10 @@ public class GiftShop : Singleton<GiftShop>, IPopUpMsg
 		GameObject frame = null;
 		GiftShopFrame script = null;
 		// Items remaining from this page on, e.g. 25 gifts on page 2 gives 5.
-		int percentLeft = currenCategoryGifts.Count - (newPage * 10);
+		int itemsLeft = currenCategoryGifts.Count - (newPage * 10);
 
-		int rest = percentLeft - 10;
-		// Equals percentLeft, capped at 10 below; it assumes giftFrames has at least 10 entries.
+		int rest = itemsLeft - 10;
+		// Equals itemsLeft, capped at 10 below; it assumes giftFrames has at least 10 entries.
 		int count = 10 + rest;
 
 		if(count > 10)

@@ -190,16 +190,16 @@ public class LeaderboardFrame : MonoBehaviour {
     /// result or success false shows nothing.
     /// </summary>
     private void OpenPopUp(string response) {
-        ChipsLimit oui = JsonConvert.DeserializeObject<ChipsLimit>(response);
-        if (oui != null) {
-            if (oui.success == true) {
-                if (oui.amount == 0) {
+        ChipsLimit chipsInfo = JsonConvert.DeserializeObject<ChipsLimit>(response);
+        if (chipsInfo != null) {
+            if (chipsInfo.success == true) {
+                if (chipsInfo.amount == 0) {
                     Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.ViewMessage, WindowState.Null,
                         new string[] {
                         ErrorMsg.GetError(Error.SEND_CHIPS_RECIPIENT_MAX)});
                     return;
                 }
-                if (oui.amount > Singleton<PlayerHolder>.Instance.userInfo.balance) {
+                if (chipsInfo.amount > Singleton<PlayerHolder>.Instance.userInfo.balance) {
                     Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.ViewMessage, WindowState.Null,
                         new string[] {
                         ErrorMsg.GetError(Error.SEND_CHIPS_LESS_BALANCE)});
@@ -207,11 +207,11 @@ public class LeaderboardFrame : MonoBehaviour {
                 }
                 // Remaining allowance equals limit minus already sent, for example limit "5000"
                 // and send "1200" give 3800. int.Parse throws on non-numeric or null strings.
-                int chipsLimit = int.Parse(oui.limit) - int.Parse(oui.send);
+                int chipsLimit = int.Parse(chipsInfo.limit) - int.Parse(chipsInfo.send);
                 // SendChips popup arguments: recipient id, name, amount, limit, remaining
                 // allowance.
                 Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.SendChips, WindowState.Null,
-                    new string[] { user_id, my_name.text, oui.amount.ToString(), oui.limit, chipsLimit.ToString() });
+                    new string[] { user_id, my_name.text, chipsInfo.amount.ToString(), chipsInfo.limit, chipsLimit.ToString() });
             }
         }
     }

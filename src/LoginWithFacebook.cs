@@ -20,18 +20,18 @@ public class LoginWithFacebook : MonoBehaviour
     {
         // pokerType and the Firebase token are read before DeleteAll and restored after it, so
         // they survive the reset.
-        string step = Singleton<PlayerHolder>.Instance.pokerType;
+        string pokerType = Singleton<PlayerHolder>.Instance.pokerType;
 
-        bool currentIdkey = PlayerPrefs.HasKey("FirebaseToken");
+        bool hasToken = PlayerPrefs.HasKey("FirebaseToken");
         string token = string.Empty;
-        if (currentIdkey)
+        if (hasToken)
         {
             token = PlayerPrefs.GetString("FirebaseToken");
         }
 
         PlayerPrefs.DeleteAll();
-        Singleton<PlayerHolder>.Instance.pokerType = step;
-        if (currentIdkey)
+        Singleton<PlayerHolder>.Instance.pokerType = pokerType;
+        if (hasToken)
         {
             PlayerPrefs.SetString("FirebaseToken", token);
         }
@@ -41,18 +41,18 @@ public class LoginWithFacebook : MonoBehaviour
 
     private void Logout()
     {
-        string step = Singleton<PlayerHolder>.Instance.pokerType;
+        string pokerType = Singleton<PlayerHolder>.Instance.pokerType;
 
-        bool currentIdkey = PlayerPrefs.HasKey("FirebaseToken");
+        bool hasToken = PlayerPrefs.HasKey("FirebaseToken");
         string token = string.Empty;
-        if (currentIdkey)
+        if (hasToken)
         {
             token = PlayerPrefs.GetString("FirebaseToken");
         }
 
         PlayerPrefs.DeleteAll();
-        Singleton<PlayerHolder>.Instance.pokerType = step;
-        if (currentIdkey)
+        Singleton<PlayerHolder>.Instance.pokerType = pokerType;
+        if (hasToken)
         {
             PlayerPrefs.SetString("FirebaseToken",token);
         }

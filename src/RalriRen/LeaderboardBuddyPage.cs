@@ -96,8 +96,8 @@ namespace RalriRen
             {
                 // When length exceeds frame.Length this value is negative, and the loop below then
                 // starts past the end and does nothing.
-                int errorLenght = frame.Length - length;
-                for (int i = frame.Length - errorLenght; i < frame.Length; i++)
+                int surplus = frame.Length - length;
+                for (int i = frame.Length - surplus; i < frame.Length; i++)
                 {
                     frame[i].gameObject.SetActive(false);
                 }

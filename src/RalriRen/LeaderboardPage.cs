@@ -97,9 +97,9 @@ namespace RalriRen
         /// </summary>
         private void SetupFriendsFrames(SetPage<FriendsLeaderboard.Friend> leaderboard)
         {
-            foreach (var gameObject in frame)
+            foreach (var item in frame)
             {
-                gameObject.gameObject.SetActive(true);
+                item.gameObject.SetActive(true);
             }
 
             for (int i = 0; i < leaderboard.frame.Length; i++)
@@ -206,8 +206,8 @@ namespace RalriRen
         {
             if (frame.Length != length)
             {
-                int errorLenght = frame.Length - length;
-                for (int i = frame.Length - errorLenght; i < frame.Length; i++)
+                int surplus = frame.Length - length;
+                for (int i = frame.Length - surplus; i < frame.Length; i++)
                 {
                     this.frame[i].gameObject.SetActive(false);
                 }
