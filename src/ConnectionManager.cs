@@ -190,8 +190,7 @@ public class ConnectionManager : MonoBehaviour
             onDone(false);
             yield break;
         }
-        User user = reply.ToObject<User>();
-        Singleton<DirectoryHolder>.Instance.user = user;
+        Singleton<DirectoryHolder>.Instance.user = reply.ToObject<User>();
 
         // The user info comes first: the user data collects the day's bonus, whose chips are added
         // here and whose level and xp DailyBonus takes over.

@@ -54,14 +54,10 @@ public class CreateRoomController : Singleton<CreateRoomController>
 
     private string CalculateBetsText(decimal bets)
     {
-        string text = string.Empty;
-
         // For example, bets 10 gives "5/10 - " followed by ConvertMoney of -100 and -2000; decimal
         // halving keeps odd stakes exact, so 5 gives 2.5.
-        text = (bets / 2).ToString() + "/" + bets.ToString()
+        return (bets / 2).ToString() + "/" + bets.ToString()
             + " - " + Provider.Instance.Helper.ConvertMoney((-10) * bets, 0, false) + "/" + Provider.Instance.Helper.ConvertMoney((-200) * bets, 0, false);
-
-        return text;
     }
 
     #endregion

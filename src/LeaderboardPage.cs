@@ -418,7 +418,7 @@ public class LeaderboardPage : MonoBehaviour {
 	private void ClarifyPosition(bool moveLeft)
 	{
 		if (moveLeft) {
-			if ((int)curPosition != (int)FramePosition.Right) {
+			if (curPosition != FramePosition.Right) {
 				int cur = (int)curPosition;
 				cur++;
 				curPosition = (FramePosition)cur;
@@ -427,7 +427,7 @@ public class LeaderboardPage : MonoBehaviour {
 			}
 
 		} else {
-			if ((int)curPosition != (int)FramePosition.Left) {
+			if (curPosition != FramePosition.Left) {
 				int cur = (int)curPosition;
 				cur--;
 				curPosition = (FramePosition)cur;

@@ -44,8 +44,7 @@ public class ProClubViewMembers : Singleton<ProClubViewMembers>
     private void GetUsersDone()
     {
         // Position is the slot, at answer time, of the frame the request was made for.
-        SetMemberFrame e = new SetMemberFrame(users.people, curPosition);
-        SetFrameMembers(e);
+        SetFrameMembers(new SetMemberFrame(users.people, curPosition));
     }
 
     private void OnEnable()
@@ -138,8 +137,7 @@ public class ProClubViewMembers : Singleton<ProClubViewMembers>
             lastMove = 1;
             // page is 0-based here, hence page + 1 for the request.
             SetClubUsers((page + 1).ToString(), FramePosition.Left);
-            FrameMove e = new FrameMove(true);
-            Move(e);
+            Move(new FrameMove(true));
         }
     }
 
@@ -151,8 +149,7 @@ public class ProClubViewMembers : Singleton<ProClubViewMembers>
             isMoving = true;
             lastMove = 2;
             SetClubUsers((page + 1).ToString(), FramePosition.Right);
-            FrameMove e = new FrameMove(false);
-            Move(e);
+            Move(new FrameMove(false));
         }
     }
 

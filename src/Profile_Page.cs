@@ -159,10 +159,9 @@ public class Profile_Page : MonoBehaviour {
         // "de" or "DE".
         if (flag != null)
         {
-            var userFlag = Singleton<PlayerHolder>.Instance.userProfile.info.country;
             // Without a "|" the flag is hidden; with "|" but no match, Find returns null and the
             // sprite is cleared while the flag stays visible.
-            if (userFlag.Contains("|"))
+            if (Singleton<PlayerHolder>.Instance.userProfile.info.country.Contains("|"))
             {
 
                 string country = Singleton<PlayerHolder>.Instance.userProfile.info.country.Substring(0,Singleton<PlayerHolder>.Instance.userProfile.info.country.IndexOf("|"));

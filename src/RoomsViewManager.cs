@@ -47,7 +47,7 @@ public class RoomsViewManager : SingletonCustom<RoomsViewManager>
 			rooms = sortDown ? rooms.OrderByDescending (sortKey) : rooms.OrderBy (sortKey);
 		}
 		foreach (PocketRoom room in rooms) {
-			GameObject line = (GameObject)Instantiate (roomLine, content);
+			GameObject line = Instantiate (roomLine, content);
 			line.SetActive (true);
 			LoadRoom load = line.GetComponent<LoadRoom> ();
 			load.roomId = room.roomId;

@@ -112,10 +112,8 @@ public class SendSupportTicket : MonoBehaviour
     {
         if(text.Contains("@"))
         {
-            int i = 0;
-            i = text.IndexOf("@");
-            string tmp = text.Substring(i);
-            if (tmp.Contains("."))
+            int i = text.IndexOf("@");
+            if (text.Substring(i).Contains("."))
             {
                 return true;
             }

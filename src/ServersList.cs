@@ -21,7 +21,7 @@ public class ServersList : MonoBehaviour
             if (servers[i].active == 1)
             {
                 int index = i;
-                GameObject line = (GameObject)Instantiate(item, serverName.ContentObject.transform);
+                GameObject line = Instantiate(item, serverName.ContentObject.transform);
                 line.SetActive(true);
                 line.GetComponentInChildren<Text>().text = servers[i].name;
                 line.GetComponent<Button>().onClick.AddListener(() => Choose(index));

@@ -70,7 +70,7 @@ namespace RalriRen
 
         private void IniviteClick()
         {
-            if (!Convert.ToBoolean(Provider.Instance.AntiSpamManager.BlockMyPvPAntispam(user_id)))
+            if (!Provider.Instance.AntiSpamManager.BlockMyPvPAntispam(user_id))
             {
                 // Запрос PvP
                 int key = UnityEngine.Random.Range(0, 65485);
@@ -97,7 +97,7 @@ namespace RalriRen
                 }
                 else
                 {
-                    if (chipsInfo.amount > Convert.ToDecimal(Singleton<PlayerHolder>.Instance.userInfo.balance))
+                    if (chipsInfo.amount > Singleton<PlayerHolder>.Instance.userInfo.balance)
                     {
                         Singleton<PopupViewManager>.Instance.OpenPopup(WindowType.ViewMessage, WindowState.Null, ErrorMsg.GetError(Error.NotMoney));
                     }
