@@ -387,8 +387,7 @@ namespace GameServer
             var category = Get(f, "category");
             if (!new[] { "customer", "purchases", "feedback", "connections", "other" }.Contains(category)) throw new Fail("Empty Category!");
             if (string.IsNullOrWhiteSpace(Get(f, "details"))) throw new Fail("Empty Details!");
-            var t = new JObject { ["id"] = Tickets.Count + 1, ["userId"] = u.id, ["email"] = email, ["category"] = category, ["details"] = Get(f, "details"), ["time"] = Now };
-            Tickets.Add(t);
+            Tickets.Add(new JObject { ["id"] = Tickets.Count + 1, ["userId"] = u.id, ["email"] = email, ["category"] = category, ["details"] = Get(f, "details"), ["time"] = Now });
             return new { id = Tickets.Count };
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): there is no Facebook here. Init calls back at once,
-// IsLoggedIn stays false, and every login, share, graph call or invite calls back at once with a result
+// IsLoggedIn stays false, and every share, graph call or invite calls back at once with a result
 // whose Error says the service is not available.
 using System;
 using System.Collections.Generic;

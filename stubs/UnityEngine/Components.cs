@@ -25,8 +25,7 @@ namespace UnityEngine
         }
         public Ray ScreenPointToRay(Vector3 p)
         {
-            var w = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
-            return new Ray(w, Vector3.forward);
+            return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), Vector3.forward);
         }
     }
 

@@ -19,7 +19,7 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
-        internal MonoBehaviour owner; internal IEnumerator root; internal string method;
+        internal MonoBehaviour owner; internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait; internal int waitFrame; internal float waitUntil; internal bool done;
     }
@@ -145,7 +145,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.go is null || !owner.go.live)
@@ -153,7 +153,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, method = method };
+            var co = new Coroutine { owner = owner, root = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);

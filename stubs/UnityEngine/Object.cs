@@ -10,7 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.All)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.All)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
-    public class Space : Attribute { }
+    public class SpaceAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class RequireComponent : Attribute
     {
@@ -159,14 +159,14 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = value == null ? Engine.FindMethod(GetType(), methodName, 0) ?? Engine.FindMethod(GetType(), methodName, 1) : Engine.FindMethod(GetType(), methodName, 1);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var e = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-            return e == null ? null : Engine.StartCoroutine(this, e, methodName);
+            return e == null ? null : Engine.StartCoroutine(this, e);
         }
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
     }
