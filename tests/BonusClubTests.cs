@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 21 (daily bonus), 22 (jackpot), 23 (club manager).</summary>
+/// <summary>Daily bonus, jackpot, club manager.</summary>
 public class BonusClubTests : GameTest
 {
     static DailyBonusFrame Frame(string name, Transform parent)
@@ -105,7 +105,7 @@ public class BonusClubTests : GameTest
         Assert.True(Until(() => WindowText(WindowType.ViewMessage) == "Sorry, the post could not be published.", 5));
     }
 
-    static tk2dTextMesh Text(string name, Transform parent)
+    static tk2dTextMesh TkText(string name, Transform parent)
     {
         return Add<tk2dTextMesh>(name, parent);
     }
@@ -117,10 +117,10 @@ public class BonusClubTests : GameTest
         ProClubManagerController m = root.AddComponent<ProClubManagerController>();
         m.details = Add<ProClubDetails>("details", root.transform);
         foreach (string n in new[] { "header", "clubName", "clubRank", "clubBonus", "clubMembers", "clubRespect", "multiplier" })
-            Set(m.details, n, Text(n, m.details.transform));
+            Set(m.details, n, TkText(n, m.details.transform));
         m.details.image = Go("image", m.details.transform);
         m.leave = Add<LeaveProClubPage>("leave", root.transform);
-        m.leave.clubName = Text("clubName", m.leave.transform);
+        m.leave.clubName = TkText("clubName", m.leave.transform);
         Button<LeaveClubButton>("leaveButton", m.leave.transform);
         for (int i = 0; i < 3; i++)
         {
@@ -143,7 +143,7 @@ public class BonusClubTests : GameTest
             page.rows = Enumerable.Range(0, 4).Select(i =>
             {
                 Transform row = Go("row" + i, page.transform).transform;
-                return new ClubMembersPage.Row { root = row.gameObject, photo = Go("photo", row), userName = Text("name", row), level = Text("level", row), balance = Text("balance", row) };
+                return new ClubMembersPage.Row { root = row.gameObject, photo = Go("photo", row), userName = TkText("name", row), level = TkText("level", row), balance = TkText("balance", row) };
             }).ToArray();
         }
         root.SetActive(true);

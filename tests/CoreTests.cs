@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 (push), 24 (settings), 25 (Facebook), 26 (support), 28 (reload), 30 (touch), 31 (frame, popups).</summary>
+/// <summary>Push, settings, Facebook, support, reload, touch, player frame and popups.</summary>
 public class CoreTests : GameTest
 {
     static PopupViewManager Popups => Singleton<PopupViewManager>.Instance;
@@ -22,7 +22,7 @@ public class CoreTests : GameTest
         return GameObject.Find(type.ToString()).GetComponent<SendChipsShop>().message.text;
     }
 
-    static int Scene => SceneManager.GetActiveScene().buildIndex;
+    static int SceneIndex => SceneManager.GetActiveScene().buildIndex;
 
     [Fact]
     public void StartKeepsPushTokenAndHandsPushesOnAsServerEvents()
@@ -81,12 +81,12 @@ public class CoreTests : GameTest
         Popups.ClosePopup();
         // A level reached in a room waits for the lobby.
         Provider.Instance.ConnectionManager.GetJoinRoom("r1", "", "poker");
-        Assert.True(Until(() => Scene == 2));
+        Assert.True(Until(() => SceneIndex == 2));
         Server.PostEvent(1, "{\"type\":\"xp\",\"level\":5,\"xp\":10}");
         Assert.True(Until(() => Player.userInfo.level == 5, 5));
         Assert.False(IsOpen(WindowType.LevelUp));
         Provider.Instance.ConnectionManager.GetLeaveRoom();
-        Assert.True(Until(() => Scene == 1));
+        Assert.True(Until(() => SceneIndex == 1));
         Assert.True(IsOpen(WindowType.LevelUp));
         Assert.Contains("level 5</color>", GameObject.Find("LevelUp").GetComponentInChildren<Text>().text);
         Popups.ClosePopup();
@@ -112,18 +112,18 @@ public class CoreTests : GameTest
         Scenes[2] = () => { Go("RoomButtons").AddComponent<RoomButtonsController>(); reload = Go("ReloadButton").AddComponent<ReloadButton>(); };
         StartGame();
         Click(Button<ReloadApplication>("Reload", null));
-        Assert.Equal(0, Scene);
+        Assert.Equal(0, SceneIndex);
         Assert.Equal(ApplicationState.StartGame, Provider.Instance.ApplicationManager.state);
-        Assert.True(Until(() => Scene == 1), "restarted to the lobby");
+        Assert.True(Until(() => SceneIndex == 1), "restarted to the lobby");
         Assert.Single(Object.FindObjectsOfType<Provider>());
 
         // the room's reload goes back to the lobby
         Provider.Instance.ConnectionManager.GetJoinRoom("r1", "", "poker");
-        Assert.True(Until(() => Scene == 2));
+        Assert.True(Until(() => SceneIndex == 2));
         Assert.True(IsOpen(WindowType.Loader));
         reload.Click();
         EngineHost.RunFrame();
-        Assert.Equal(1, Scene);
+        Assert.Equal(1, SceneIndex);
         Assert.False(IsOpen(WindowType.Loader));
 
         // the time bonus, ready again before each click, is collected on every one
@@ -132,8 +132,8 @@ public class CoreTests : GameTest
             Server.User(1).lastTimeBonus = 0;
             decimal balance = Player.userInfo.balance;
             Go("Splash").AddComponent<GoToSplashScreen>().Click();
-            Assert.Equal(0, Scene);
-            Assert.True(Until(() => Scene == 1 && Player.userInfo.balance == balance + 500), "the start leads to the lobby again, with the bonus");
+            Assert.Equal(0, SceneIndex);
+            Assert.True(Until(() => SceneIndex == 1 && Player.userInfo.balance == balance + 500), "the start leads to the lobby again, with the bonus");
         }
 
         Popups.OpenRequestLoader(true);
@@ -223,8 +223,8 @@ public class CoreTests : GameTest
         if (facebookLogout) go.AddComponent<FacebookLogout>().Click();
         else go.AddComponent<LoginWithFacebook>().Click();
         EngineHost.RunFrame();
-        Assert.Equal(0, Scene);
-        Assert.True(Until(() => Scene == 1), "logged in again");
+        Assert.Equal(0, SceneIndex);
+        Assert.True(Until(() => SceneIndex == 1), "logged in again");
         Assert.Equal(token, PlayerPrefs.GetString("FirebaseToken"));
         Assert.Equal("holdem", Player.pokerType);
         Assert.NotEqual(MainDevice, PlayerPrefs.GetString("deviceId"));

@@ -7,7 +7,7 @@ using Xunit;
 using TkFrame = RalriRen.LeaderboardFrame;
 using BuddyPage = RalriRen.LeaderboardBuddyPage;
 
-/// <summary>Jobs 18 (leaderboards), 19 (buddies and brag), 20 (1x1 invites).</summary>
+/// <summary>Leaderboards, buddies and brag, 1x1 invites.</summary>
 public class LeaderboardTests : GameTest
 {
     // A uGUI leaderboard row as the scene holds it, with its profile button.

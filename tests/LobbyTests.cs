@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 2 (room list), 3 (create a room), 4 (join), 27 (servers), 29 (lobby motion).</summary>
+/// <summary>Room list, creating and joining a room, servers, lobby motion.</summary>
 public class LobbyTests : GameTest
 {
     const string Fast = "High Rollers,Full Table,Heads Up", Slow = "Beginners,Friends Only,Sit&Go 5,Night Owls";

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 10 (profile), 11 (rename), 12 (achievements), 13 (received gifts), 14 (combinations).</summary>
+/// <summary>Profile, rename, achievements, received gifts, combinations.</summary>
 public class ProfileTests : GameTest
 {
     static Sprite Icon(string name)

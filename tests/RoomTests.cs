@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5 (buy in), 6 (bet / raise), 7 (sit out), 8 (seat rotation), 9 (Sit&amp;Go winners), 22 (jackpot cards in a room).</summary>
+/// <summary>Buy in, bet / raise, sit out, seat rotation, Sit&amp;Go winners, jackpot cards in a room.</summary>
 public class RoomTests : GameTest
 {
     PlaceGame[] seats;

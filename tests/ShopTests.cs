@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 15 (gift shop), 16 (chips shop), 17 (send chips).</summary>
+/// <summary>Gift shop, chips shop, send chips.</summary>
 public class ShopTests : GameTest
 {
     static void GiftsShopWindow(GameObject root)
